@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class BtnHeldDown : MonoBehaviour
+{
+
+}

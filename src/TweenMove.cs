@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class TweenMove : MonoBehaviour
+{
+	void Start()
+	{
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// This has no members and marks the player object that PackageHandler looks up.
+/// </summary>
+public class VehicleHandler : MonoBehaviour {
+}
