@@ -38,9 +38,9 @@ public class AiPath : MonoBehaviour
             // PathPoints, which need not be those children.
             if (transform.childCount > 0)
             {
-                Gizmos.color = GizmoColor;
                 for (int i = 0; i < PathPoints.Count; i++)
                 {
+                    Gizmos.color = GizmoColor;
                     switch (GizmoShape)
                     {
                         case SpawnedObjectsHolder.GizmoShapes.Cube:
@@ -61,8 +61,6 @@ public class AiPath : MonoBehaviour
                     // for every entry.
                     if (i < PathPoints.Count - 1 && PathPoints[i] && PathPoints[i + 1] && PathPoints.Count > 0)
                     {
-                        // Setting green here also changes the shape colour for the following
-                        // points, so only the first shape uses GizmoColor.
                         Gizmos.color = Color.green;
                         if (i < PathPoints.Count - 1)
                         {

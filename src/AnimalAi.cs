@@ -548,5 +548,9 @@ public class AnimalAi : Thing
 
     void DebugMessage(string msg)
     {
+        if (IsDebug)
+        {
+            Debug.Log(msg);
+        }
     }
 }

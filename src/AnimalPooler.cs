@@ -109,8 +109,7 @@ public class AnimalPooler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reassigns an existing animal to a new random spawn point; the ground hit is computed but not
-	/// applied to obj's position.
+	/// Moves an existing animal to the ground below a random point of a new random spawn point.
 	/// </summary>
 	public void FncSelectRandomPoint (GameObject obj) {
 		Transform t = SelectRandomPoint ();
@@ -124,6 +123,7 @@ public class AnimalPooler : MonoBehaviour {
 		if (Physics.Raycast (ray, out hit, 1000f, UniversalSpawnLayer)) {
 			raycastSpawnPointOnGround = hit.point;
 		}
+		obj.transform.position = raycastSpawnPointOnGround;
 		obj.GetComponent<AnimalAi> ().FncSpawned (asp, t);
 	}
 

@@ -102,7 +102,7 @@ public class AnimationHandler : StateMachineBehaviour
     private float timerSoundLife;
 
     //Whenever the animation is about to play
-    public void OnStateEnter(Animator animator)
+    public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // Must run first: it caches the animator, transform and ObjectHandler used by every step
         // below.
@@ -132,7 +132,7 @@ public class AnimationHandler : StateMachineBehaviour
     }
 
     //During update of the animator mixer
-    public void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         // Advances the clip timer before events so sound changes and events in the same frame
         // follow this order.
@@ -152,7 +152,7 @@ public class AnimationHandler : StateMachineBehaviour
     }
 
     //Whenever the animation is done playing
-    public void OnStateExit()
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
         if (myAudioSource)
         {

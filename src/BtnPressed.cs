@@ -22,7 +22,7 @@ public class BtnPressed : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
     private void Start()
     {
-        // player is never assigned here, so it must be set some other way before Start.
+        player = GameObject.FindGameObjectWithTag("Player");
         playerHandlerScript = player.GetComponent<PlayerHandler>();
     }
 

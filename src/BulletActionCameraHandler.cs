@@ -41,17 +41,14 @@ public class BulletActionCameraHandler : MonoBehaviour
     private void OnEnable()
     {
         Time.timeScale = StartTimeScale;
-        // Multiplies fixedDeltaTime, so it shrinks more with every enable; at 0.4 one enable takes
-        // 0.02 to 0.008.
+        // Scales fixedDeltaTime with time; at 0.4 it goes from 0.02 to 0.008 until OnDisable.
         Time.fixedDeltaTime *= Time.timeScale;
     }
 
     private void OnDisable()
     {
         Time.timeScale = 1;
-        // With timeScale 1 this leaves fixedDeltaTime unchanged, so the scaling from OnEnable is
-        // not undone.
-        Time.fixedDeltaTime *= Time.timeScale;
+        Time.fixedDeltaTime /= StartTimeScale;
     }
 
     void zUpdate()

@@ -22,8 +22,8 @@ public class BulletHandler : MonoBehaviour {
     public AudioClip BulletHitSound;
 
     Transform mainCamera;
-    Transform fpsCamera;
-    Transform bulletActionCamera;
+    public Transform fpsCamera;
+    public Transform bulletActionCamera;
     BulletActionCameraHandler bulletActionCameraHandlerScript;
 
     private void Awake()
@@ -41,8 +41,7 @@ public class BulletHandler : MonoBehaviour {
         if (gameObject.CompareTag("BulletPlayer"))
         {
             mainCamera = GenericSingleton<ScManager>.Instance.GoMainCamera.transform;
-            // bulletActionCamera is never assigned in this class, so this line relies on the field
-            // being set beforehand.
+            // fpsCamera and bulletActionCamera are handed in by the scene.
             bulletActionCameraHandlerScript = bulletActionCamera.GetComponent<BulletActionCameraHandler>();
         }
     }
@@ -62,13 +61,11 @@ public class BulletHandler : MonoBehaviour {
             int rand = Random.Range(0, 2);
             if(rand == 0)
             {
-                // Sets a world position from the bullet's right axis alone, not an offset from the
-                // bullet.
-                bulletActionCamera.position = -myTransform.right * ActionCameraDist;
+                bulletActionCamera.position = myTransform.position - myTransform.right * ActionCameraDist;
             }
             else
             {
-                bulletActionCamera.position = myTransform.right * ActionCameraDist;
+                bulletActionCamera.position = myTransform.position + myTransform.right * ActionCameraDist;
             }
 
             bulletActionCameraHandlerScript.FncTargetBullet(myTransform);
@@ -117,7 +114,6 @@ public class BulletHandler : MonoBehaviour {
             }
 
             // Any hit within range deactivates the bullet, even one that dealt no damage.
-            BulletReset();
             gameObject.SetActive(false);
         }
     }

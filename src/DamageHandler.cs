@@ -155,13 +155,6 @@ public class DamageHandler : MonoBehaviour {
                 GenericSingleton<UiManager>.Instance.FncPlayerDied();
             }
 
-            if(gameObject.CompareTag("Enemy") && objectHandlerScript)
-            {
-                // Together with the same call further down, FncDead runs twice on the ragdoll
-                // path.
-                objectHandlerScript.FncDead();
-            }
-
             Destroy(goRagdoll, DestroyDelay);
         }
         else
@@ -205,6 +198,16 @@ public class DamageHandler : MonoBehaviour {
 
     void EnableDisableColliders(bool onBoxCol, bool onCapsuleCol, bool isColReset)
     {
+        for (int i = 0; i < myBoxColliders.Length; i++)
+        {
+            myBoxColliders[i].enabled = onBoxCol;
+            myBoxColliders[i].center = isColReset ? boxCollidersCenter[i] : boxCollidersCenter[i] + DeadBoxColliderOffset;
+        }
+        for (int i = 0; i < myCapsuleColliders.Length; i++)
+        {
+            myCapsuleColliders[i].enabled = onCapsuleCol;
+            myCapsuleColliders[i].center = isColReset ? capsuleCollidersCenter[i] : capsuleCollidersCenter[i] + DeadCapsuleColliderOffset;
+        }
     }
 
     /// <summary>

@@ -161,16 +161,14 @@ public class EnemyAi : MonoBehaviour {
 		}
 
 		hashIdsScript = GameObject.FindGameObjectWithTag ("GameController").GetComponent<HashIds> ();
+		player = GameObject.FindGameObjectWithTag ("Player").transform;
 		coverPoints = GameObject.FindGameObjectsWithTag ("CoverPoint");
 		coverPositions = new Vector3[coverPoints.Length];
 		for (int i = 0; i < coverPoints.Length; i++) {
 			coverPositions [i] = coverPoints [i].transform.position;
 		}
-		// closestCoverPosition stays at the zero vector when no cover points exist, which
-		// PlayerInSightAction reads as not yet found.
-		if (coverPositions.Length > 0) {
-			closestCoverPosition = coverPositions [0];
-		}
+		// closestCoverPosition stays at the zero vector, which PlayerInSightAction reads as not
+		// yet found and then looks for the nearest cover point.
 
 		// Raycasts hit every layer except EnemyEyeSight, so the sight trigger cannot block the
 		// line to the player.

@@ -153,6 +153,7 @@ public class ImgRainEffect : MonoBehaviour
 				isRainStarting = true;
 				isRaining = true;
 
+				mAudioSource.clip = SoundRain;
 				mAudioSource.Play ();
 			}
 		}

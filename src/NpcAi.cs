@@ -213,6 +213,12 @@ public class NpcAi : MonoBehaviour
         minDistToTargetPointSqr = MinDistToTargetPoint * MinDistToTargetPoint;       
 
         minDistFromCoverPosSqr = MinDistFromCoverPos * MinDistFromCoverPos;        
+
+        coverPoints = new Transform[CoverPointsHolder ? CoverPointsHolder.childCount : 0];
+        for (int i = 0; i < coverPoints.Length; i++)
+        {
+            coverPoints[i] = CoverPointsHolder.GetChild(i);
+        }
     }
 
     void UpdateBody()

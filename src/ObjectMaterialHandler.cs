@@ -42,8 +42,8 @@ public class ObjectMaterialHandler : MonoBehaviour {
             // renderer and on every LOD renderer.
             for (int a = 0; a < MaterialSets.Length; a++) {
                 selectedMaterialSet = MaterialSets[a];
-                myMaterial = myRenderer.materials[selectedMaterialSet.MaterialId];
                 ChangeMaterial();
+                myMaterial = myRenderer.materials[selectedMaterialSet.MaterialId];
                 ChangeTexture();
             }
         }
@@ -56,14 +56,18 @@ public class ObjectMaterialHandler : MonoBehaviour {
             // 2.
             int id = UnityEngine.Random.Range(0, selectedMaterialSet.Materials.Length);
             if (myRenderer.materials.Length > 1) {
-                myRenderer.materials[0] = selectedMaterialSet.Materials[id];
+                Material[] materials = myRenderer.materials;
+                materials[selectedMaterialSet.MaterialId] = selectedMaterialSet.Materials[id];
+                myRenderer.materials = materials;
             } else {
                 myRenderer.material = selectedMaterialSet.Materials[id];
             }
 
             for (int a = 0; a < LodRenderers.Length; a++) {
                 if (LodRenderers[a].materials.Length > 1) {
-                    LodRenderers[a].materials[0] = selectedMaterialSet.Materials[id];
+                    Material[] materials = LodRenderers[a].materials;
+                    materials[selectedMaterialSet.MaterialId] = selectedMaterialSet.Materials[id];
+                    LodRenderers[a].materials = materials;
                 } else {
                     LodRenderers[a].material = selectedMaterialSet.Materials[id];
                 }

@@ -233,6 +233,11 @@ public class ScManager : GenericSingleton<ScManager>
     }
     void DestroyAllBullets()
     {
+        BulletHandler[] bullets = FindObjectsOfType<BulletHandler>();
+        for (int i = 0; i < bullets.Length; i++)
+        {
+            bullets[i].gameObject.SetActive(false);
+        }
     }
 
     public void FncSelectLevel(int levelId)

@@ -46,11 +46,11 @@ public class ScreenTransitioner : MonoBehaviour
     {
         if(isSceneStarting)
         {
-            StartScene();
+            EndScene();
         }
         if(isSceneEnding)
         {
-            EndScene();
+            StartScene();
         }
     }
 
@@ -82,8 +82,7 @@ public class ScreenTransitioner : MonoBehaviour
             ImgFader.color = Color.clear;
             ImgFader.enabled = false;
             ImgFader.gameObject.SetActive(false);
-            // Ends the cycle by clearing isSceneEnding; isSceneStarting is never cleared, so this
-            // check repeats every later frame.
+            // Ends the cycle by clearing isSceneEnding; EndScene already cleared isSceneStarting.
             isSceneEnding = false;
         }
     }

@@ -107,6 +107,7 @@ public class UiManager : GenericSingleton<UiManager> {
         totalEnemies = ScManager.Instance.TotalEnemyCount;
         curEnemies = totalEnemies;
         ClsUi.Texts.CurrentEnemies.text = curEnemies.ToString();
+        curPlayerHealth = totalPlayerHealth = ScManager.Instance.Player.GetComponent<DamageHandler>().TotalHealth;
     }
 
     // Update is called once per frame
@@ -137,6 +138,15 @@ public class UiManager : GenericSingleton<UiManager> {
         myChildAnimator = GetComponentInChildren<Animator>();
         myAudioSource = GetComponent<AudioSource>();
         screenTransitionerScript = ClsUi.Panels.ScreenTransitioner.GetComponent<ScreenTransitioner>();
+        gameAudioSource = GameObject.FindGameObjectWithTag("GameBgMusic").GetComponent<AudioSource>();
+        playerHurtEffectsHolder = ClsUi.Panels.Hud.transform.Find("Img_PlayerHurtEffects");
+        playerHurtImages = new GameObject[playerHurtEffectsHolder.childCount];
+        for (int i = 0; i < playerHurtImages.Length; i++) {
+            playerHurtImages[i] = playerHurtEffectsHolder.GetChild(i).gameObject;
+        }
+        imgHeadShot = ClsUi.Panels.Hud.transform.Find("Img_HeadShot").GetComponent<Image>();
+        scrollbarHorizontal = ClsUi.Panels.SelectLevel.transform.Find("Scrollbar Horizontal").GetComponent<Scrollbar>();
+        txtDebugMobile = ClsUi.Panels.Extra.transform.Find("Txt_DebugMobile").GetComponent<Text>();
     }
 
     private void AwakeEnableDisableGameObjects() {
@@ -571,6 +581,11 @@ public class UiManager : GenericSingleton<UiManager> {
     }
 
     private GameObject GetPlayerHurtEffect() {
+        for (int i = 0; i < playerHurtImages.Length; i++) {
+            if (!playerHurtImages[i].activeSelf) {
+                return playerHurtImages[i];
+            }
+        }
         return null;
     }
 
