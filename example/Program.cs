@@ -14,7 +14,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public static class Program
+static class Program
 {
     const float Frame = 1f / 30f;
 
@@ -67,14 +67,6 @@ public static class Program
             Input.SetKey(key, false);
             Steps(5);
         }
-        else if (line == "dump")
-        {
-            foreach (SceneFader f in UnityEngine.Object.FindObjectsOfType<SceneFader>())
-            {
-                foreach (var fi in typeof(SceneFader).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)) Out.WriteLine("  " + fi.Name + " = " + fi.GetValue(f));
-                Out.WriteLine("  color " + f.ImgFader.color + " enabled " + f.ImgFader.enabled + " ts " + Time.timeScale);
-            }
-        }
         else if (line == "fire")
         {
             Input.SetMouseButton(0, true);
@@ -94,8 +86,14 @@ public static class Program
         {
             if (button.name == name && button.isActiveAndEnabled && button.interactable)
             {
+                UiManager before = UnityEngine.Object.FindObjectOfType<UiManager>();
                 button.onClick.Invoke();
                 Steps(15);
+                // A new scene came up: watch its fade-in to the end, as a user would.
+                if (UnityEngine.Object.FindObjectOfType<UiManager>() != before)
+                {
+                    Steps(60);
+                }
                 return;
             }
         }

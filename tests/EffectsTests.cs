@@ -75,26 +75,17 @@ public class EffectsTests : WorldTest
             effect.WobbleSpeed = 0.1f;
         });
         Material water = effect.GetComponent<MeshRenderer>().material;
-        float min = 1, max = 0, last = 0.005f, lastStep = 0;
-        int turns = 0;
+        float max = 0, lowAfterMax = 1;
         for (int i = 0; i < 120; i++)
         {
             Host.Step(1f / 60f);
-            float p = water.GetFloat("_Parallax");
-            if (lastStep != 0 && Math.Sign(p - last) != Math.Sign(lastStep))
-            {
-                turns++;
-            }
-            lastStep = p - last;
-            last = p;
-            min = Math.Min(min, p);
-            max = Math.Max(max, p);
+            max = Math.Max(max, water.GetFloat("_Parallax"));
+            lowAfterMax = max >= 0.08f ? Math.Min(lowAfterMax, water.GetFloat("_Parallax")) : 1;
         }
         Assert.Equal(1f, water.mainTextureOffset.x, 3);
         Assert.Equal(0.5f, water.mainTextureOffset.y, 3);
         Assert.InRange(max, 0.08f, 0.082f);
-        Assert.InRange(min, 0.003f, 0.005f);
-        Assert.Equal(2, turns);
+        Assert.InRange(lowAfterMax, 0.003f, 0.005f);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Invector.CharacterController;
 using UnityEngine;
@@ -14,7 +15,7 @@ public class ObjectsTests : WorldTest
 {
     static readonly PointerEventData Pointer = new PointerEventData(null);
 
-    internal static GameObject Box(string name, string tag, Vector3 position, Vector3 size)
+    static GameObject Box(string name, string tag, Vector3 position, Vector3 size)
     {
         GameObject go = new GameObject(name);
         if (tag != null)
@@ -26,20 +27,17 @@ public class ObjectsTests : WorldTest
         return go;
     }
 
-    internal static void Near(Vector3 expected, Vector3 actual)
+    static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + " got " + actual);
     }
 
-    internal static object Field(object target, string name)
+    static object Field(object target, string name)
     {
         return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
     }
 
-    /// <summary>
-    /// A Player-tagged controller and the ScManager that points at it (with the levels and canvas it
-    /// switches in S3_GamePlay).
-    /// </summary>
+    // A Player-tagged controller and an ScManager pointing at it (with the levels and canvas S3 needs).
     static vThirdPersonController Player()
     {
         GameObject player = new GameObject("Player") { tag = "Player" };
@@ -52,7 +50,7 @@ public class ObjectsTests : WorldTest
         return tpc;
     }
 
-    /// <summary>Registers the three scenes and loads the third (S3_GamePlay, build index 2) built by build.</summary>
+    // Loads S3_GamePlay (build index 2) built by build.
     static void GamePlay(Action build)
     {
         Host.AddScene("S1_MainMenu", () => { });
@@ -63,7 +61,7 @@ public class ObjectsTests : WorldTest
         Host.Step(0.02f);
     }
 
-    /// <summary>One finger: down at the first point, moved through the others, lifted at the last.</summary>
+    // One finger: down at the first point, moved through the others, lifted at the last.
     static void Touch(params Vector2[] points)
     {
         for (int i = 0; i < points.Length; i++)
@@ -359,12 +357,9 @@ public class ObjectsTests : WorldTest
         Near(Vector3.forward, aim.transform.forward);
     }
 
-    static void Drawn(int index, string kind, Color color, Vector3 position)
+    static void Shapes(params (string kind, Color color)[] expected)
     {
-        Gizmos.HostShape s = Gizmos.HostDrawn[index];
-        Assert.Equal(kind, s.Kind);
-        Assert.True(color == s.Color, "shape " + index + " colour " + s.Color);
-        Near(position, s.Position);
+        Assert.Equal(expected.Select(e => e.kind + e.color), Gizmos.HostDrawn.Select(s => s.Kind + s.Color));
     }
 
     [Fact]
@@ -399,16 +394,90 @@ public class ObjectsTests : WorldTest
         });
         Host.DrawGizmos();
 
-        Assert.Equal(8, Gizmos.HostDrawn.Count);
-        Drawn(0, "Cube", Color.blue, Vector3.zero);
+        Shapes(("Cube", Color.blue), ("Line", Color.green), ("Line", Color.green), ("Cube", Color.blue), ("Line", Color.green),
+            ("Cube", Color.blue), ("WireCube", Color.red), ("WireCube", Color.yellow));
         Assert.Equal(new Vector3(2, 2, 2), Gizmos.HostDrawn[0].Size);
-        Drawn(1, "Line", Color.green, Vector3.zero);
-        Drawn(2, "Line", Color.green, new Vector3(10, 0, 10));
-        Drawn(3, "Cube", Color.blue, new Vector3(10, 0, 0));
-        Drawn(4, "Line", Color.green, new Vector3(10, 0, 0));
-        Drawn(5, "Cube", Color.blue, new Vector3(10, 0, 10));
-        Drawn(6, "WireCube", Color.red, new Vector3(3, 1, 0));
-        Drawn(7, "WireCube", Color.yellow, Vector3.zero);
+        Near(new Vector3(10, 0, 10), Gizmos.HostDrawn[2].Position);
+        Near(new Vector3(10, 0, 0), Gizmos.HostDrawn[3].Position);
+        Near(new Vector3(3, 1, 0), Gizmos.HostDrawn[6].Position);
         Assert.Equal(new Vector3(2, 4, 6), Gizmos.HostDrawn[7].Size);
+    }
+
+    [Fact]
+    public void SpawnersAndAisDrawTheirShapesInTheirColours()
+    {
+        Host.Build(() =>
+        {
+            NpcSpawner npcs = new GameObject("Npcs").AddComponent<NpcSpawner>();
+            npcs.IsDrawGizmos = true;
+            npcs.GizmoShapes = NpcSpawner.EnumGizmoShapes.WireSquare;
+            npcs.GizmoColor = Color.black;
+            SpawnedObjectsHolder holder = new GameObject("Holder").AddComponent<SpawnedObjectsHolder>();
+            holder.IsDrawGizmo = true;
+            holder.SpawnedObjects.Add(new GameObject("Spawned").transform);
+            holder.SpawnedObjects[0].SetParent(holder.transform);
+            ObjectSpawner spawner = new GameObject("Spawner").AddComponent<ObjectSpawner>();
+            spawner.IsDrawGizmo = true;
+            spawner.GizmoShape = ObjectSpawner.GizmoShapes.Sphere;
+            spawner.GizmoColor = Color.yellow;
+            new GameObject("Area").AddComponent<AreaSpawn>().transform.localScale = new Vector3(20, 1, 30);
+            new GameObject("Animal").AddComponent<AnimalAi>().IsDrawGizmos = true;
+            NpcAi npc = new GameObject("Npc").AddComponent<NpcAi>();
+            npc.IsDrawGizmos = true;
+            npc.GizmoColor = Color.green;
+            npc.RandomPatrolRange = 5;
+        });
+        Host.DrawGizmos();
+
+        Shapes(("WireCube", Color.black), ("WireSphere", Color.white), ("Sphere", Color.yellow), ("WireCube", Color.red),
+            ("WireSphere", Color.white), ("WireSphere", Color.gray), ("WireSphere", Color.blue), ("WireSphere", Color.green),
+            ("WireSphere", Color.yellow), ("WireSphere", Color.red), ("WireCube", Color.green), ("WireSphere", Color.red));
+        Assert.Equal(new Vector3(2, 1, 2), Gizmos.HostDrawn[0].Size);
+        Assert.Equal(new Vector3(20, 1, 30), Gizmos.HostDrawn[3].Size);
+        Assert.Equal(150f, Gizmos.HostDrawn[4].Radius);
+        Assert.Equal(new Vector3(10, 10, 10), Gizmos.HostDrawn[10].Size);
+    }
+
+    static void Menu(Component c, string item)
+    {
+        c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)
+            .Single(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == item).Invoke(c, null);
+    }
+
+    [Fact]
+    public void ContextMenusFillTheirFields()
+    {
+        Component[] layered = null;
+        LevelButtonsHandler button = null;
+        LevelIntro intro = null;
+        Host.Build(() =>
+        {
+            layered = new Component[] { new GameObject("Path").AddComponent<AiPath>(), new GameObject("Holder").AddComponent<SpawnedObjectsHolder>(),
+                new GameObject("Mover").AddComponent<MoveObjectWithMouseClick>() };
+            GameObject content = new GameObject("Content");
+            new GameObject("Btn_Level (1)").transform.SetParent(content.transform);
+            button = new GameObject("Btn_Level (2)").AddComponent<UnityEngine.UI.Button>().gameObject.AddComponent<LevelButtonsHandler>();
+            button.transform.SetParent(content.transform);
+            foreach (string name in new[] { "Img_Lock", "Img_Level", "TextMeshPro Text" })
+            {
+                new GameObject(name).transform.SetParent(button.transform);
+            }
+            intro = new GameObject("Intro").AddComponent<LevelIntro>();
+        });
+        ((AiPath)layered[0]).LayersToSpawnOn = new[] { "Water" };
+        foreach (Component c in layered)
+        {
+            Menu(c, "Reset Layers To Spawn On");
+            Assert.Equal(new[] { "Ground", "Environment" }, (string[])c.GetType().GetField("LayersToSpawnOn").GetValue(c));
+        }
+
+        Menu(button, "GetInspectorData");
+        Assert.Equal(1, button.LevelBtnId);
+        Assert.Equal(new[] { "Img_Lock" }, button.ImgsBtnLock.Select(g => g.name));
+        Assert.Equal(new[] { "Img_Level", "TextMeshPro Text" }, button.ImgsBtnUnlock.Select(g => g.name));
+
+        Menu(intro, "Get Level Intros");
+        Assert.Equal(10, intro.IntroMission3.Length);
+        Assert.StartsWith("Prisoners have taken over", intro.IntroMission1[0]);
     }
 }

@@ -313,10 +313,10 @@ namespace UnityEngine
 
         // ================= AddComponent defaults =================
 
-        // Fills null serialized fields of a new game component the way Unity's serializer leaves them.
-        internal static void FillSerialized(Component c)
+        // Fills null serialized fields of a new game component or asset the way Unity's serializer leaves them.
+        internal static void FillSerialized(Object o)
         {
-            Fill(c, 0);
+            Fill(o, 0);
         }
 
         static void Fill(object target, int depth)

@@ -6,7 +6,6 @@
 // hash as both its full-path and short-name hash.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -23,8 +22,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Unity calls these messages by name: a method with this name and these parameters declared in the
-    /// subclass is called, whether it overrides or hides the virtual one.
+    /// The animator calls these three virtual methods: a subclass's method runs only when it overrides one.
     /// </summary>
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -40,26 +38,27 @@ namespace UnityEngine
         {
         }
 
-        private static readonly Type[] MessageArgs = { typeof(Animator), typeof(AnimatorStateInfo), typeof(int) };
-
         internal void HostCall(string message, Animator animator, AnimatorStateInfo info, int layer)
         {
-            for (Type t = GetType(); t != null && t != typeof(ScriptableObject); t = t.BaseType)
+            // As in Unity, an exception in a behaviour is logged and the animator goes on.
+            try
             {
-                MethodInfo m = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, MessageArgs, null);
-                if (m != null)
+                if (message == "OnStateEnter")
                 {
-                    // As in Unity, an exception in a behaviour is logged and the animator goes on.
-                    try
-                    {
-                        m.Invoke(this, new object[] { animator, info, layer });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        Debug.LogException(e.InnerException ?? e);
-                    }
-                    return;
+                    OnStateEnter(animator, info, layer);
                 }
+                else if (message == "OnStateExit")
+                {
+                    OnStateExit(animator, info, layer);
+                }
+                else
+                {
+                    OnStateUpdate(animator, info, layer);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
     }
@@ -110,24 +109,24 @@ namespace UnityEngine
 
         // ---- Parameters ----
 
-        public void SetBool(string name, bool value) { m_Params[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { m_Params[id] = value; }
-        public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Get<bool>(id); }
+        public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => m_Params[id] = value;
+        public bool GetBool(string name) => Get<bool>(StringToHash(name));
+        public bool GetBool(int id) => Get<bool>(id);
 
-        public void SetFloat(string name, float value) { m_Params[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { m_Params[id] = value; }
-        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Get<float>(id); }
+        public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => m_Params[id] = value;
+        public float GetFloat(string name) => Get<float>(StringToHash(name));
+        public float GetFloat(int id) => Get<float>(id);
 
-        public void SetInteger(string name, int value) { m_Params[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { m_Params[id] = value; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Get<int>(id); }
+        public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => m_Params[id] = value;
+        public int GetInteger(string name) => Get<int>(StringToHash(name));
+        public int GetInteger(int id) => Get<int>(id);
 
         /// <summary>No transition consumes a trigger here: once set it stays set (GetBool reads true).</summary>
-        public void SetTrigger(string name) { m_Params[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { m_Params[id] = true; }
+        public void SetTrigger(string name) => m_Params[StringToHash(name)] = true;
+        public void SetTrigger(int id) => m_Params[id] = true;
 
         // A parameter read as another type converts as Unity's typed parameters would (0/1 for bools).
         private T Get<T>(int id)

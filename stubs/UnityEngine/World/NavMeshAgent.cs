@@ -46,11 +46,6 @@ namespace UnityEngine.AI
             get { return m_HasPath; }
         }
 
-        public bool pathPending
-        {
-            get { return m_PathPending; }
-        }
-
         /// <summary>Straight-line distance left to the destination; 0 with no path.</summary>
         public float remainingDistance
         {

@@ -84,6 +84,11 @@ namespace UnityEngine
             }
         }
 
+        private bool Frozen(RigidbodyConstraints axis)
+        {
+            return (constraints & axis) != 0;
+        }
+
         // One fixed step: gravity, frozen axes, then move and turn the transform.
         internal void Step(float dt, Vector3 gravity)
         {
@@ -96,14 +101,14 @@ namespace UnityEngine
                 m_Velocity = m_Velocity + gravity * dt;
             }
             Vector3 v = m_Velocity;
-            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) { v.x = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) { v.y = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) { v.z = 0f; }
+            v.x = Frozen(RigidbodyConstraints.FreezePositionX) ? 0f : v.x;
+            v.y = Frozen(RigidbodyConstraints.FreezePositionY) ? 0f : v.y;
+            v.z = Frozen(RigidbodyConstraints.FreezePositionZ) ? 0f : v.z;
             m_Velocity = v;
             Vector3 w = m_AngularVelocity;
-            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) { w.x = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) { w.y = 0f; }
-            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) { w.z = 0f; }
+            w.x = Frozen(RigidbodyConstraints.FreezeRotationX) ? 0f : w.x;
+            w.y = Frozen(RigidbodyConstraints.FreezeRotationY) ? 0f : w.y;
+            w.z = Frozen(RigidbodyConstraints.FreezeRotationZ) ? 0f : w.z;
             m_AngularVelocity = w;
 
             if (v != Vector3.zero)
