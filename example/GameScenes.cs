@@ -114,8 +114,12 @@ public static class GameScenes
         GameObject menu = c.Panels.MainMenu = Panel(ui, "Pnl_MainMenu");
         Label(menu, "Txt_Title", "Main Menu");
         c.Texts.MoneyInBank = new Text[] { Label(menu, "Txt_MoneyInBank", "") };
-        // Btn_SceneNext opens the next scene in the build list, the mission select.
-        Buttons(ui, menu, "Btn_SceneNext", "Btn_Settings", "Btn_Sound", "Btn_MoreGames", "Btn_RateUs", "Btn_PrivacyPolicy", "Btn_Quit");
+        // Btn_SceneNext opens the next scene in the build list, the mission select; Btn_Scene1 the gameplay.
+        Buttons(ui, menu, "Btn_SceneNext", "Btn_Scene1", "Btn_Settings", "Btn_Quit", "Btn_Options");
+        // The options drawer that Btn_Options slides in and out with its animator.
+        GameObject options = Make(menu, "Pnl_Options");
+        options.AddComponent<Animator>();
+        Buttons(ui, options, "Btn_Sound", "Btn_MoreGames", "Btn_RateUs", "Btn_PrivacyPolicy");
 
         GameObject missions = c.Panels.SelectMission = Panel(ui, "Pnl_SelectMission");
         Label(missions, "Txt_Title", "Select Mission");
@@ -160,6 +164,7 @@ public static class GameScenes
         }
         Make(hud, "Img_HeadShot").AddComponent<Image>().gameObject.SetActive(false);
         Btn(ui, gamePlay, "Btn_Pause");
+        ui.AimLockBtnOutline = new Outline[] { Btn(ui, gamePlay, "Btn_Aim").gameObject.AddComponent<Outline>() };
         c.Images.SniperScope = Make(gamePlay, "Img_SniperScope");
         c.Images.SniperScope.AddComponent<Image>();
         c.Images.SniperScope.SetActive(false);
@@ -173,12 +178,15 @@ public static class GameScenes
         rainEffect.SoundRain = Clip("Rain");
         rainEffect.SoundThunder = Clip("Thunder");
 
-        c.Panels.MobileControls = Panel(ui, "Pnl_MobileControls");
+        GameObject controls = c.Panels.MobileControls = Panel(ui, "Pnl_MobileControls");
+        ui.AntmanSmallUi = new GameObject[] { Make(controls, "Pnl_AntmanSmall") };
+        ui.AntmanNormalUi = new GameObject[] { Make(controls, "Pnl_AntmanNormal") };
+        ui.AntmanGiantUi = new GameObject[] { Make(controls, "Pnl_AntmanGiant") };
 
         GameObject complete = c.Panels.LevelComplete = Panel(ui, "Pnl_LevelComplete");
         GameObject pass = c.Panels.LevelPass = Make(complete, "Pnl_LevelPass");
         Label(pass, "Txt_LevelPass", "Level Complete");
-        Buttons(ui, pass, "Btn_ContinueToLevelMap", "Btn_Replay");
+        Buttons(ui, pass, "Btn_ContinueToLevelMap", "Btn_NextLevel", "Btn_Replay");
         GameObject fail = c.Panels.LevelFail = Make(complete, "Pnl_LevelFail");
         Label(fail, "Txt_LevelFail", "Level Failed");
         Buttons(ui, fail, "Btn_Replay", "Btn_BackToLevelMap");
@@ -186,6 +194,10 @@ public static class GameScenes
         GameObject pause = c.Panels.Pause = Panel(ui, "Pnl_Pause");
         Label(pause, "Txt_Pause", "Paused");
         Buttons(ui, pause, "Btn_Resume", "Btn_Replay", "Btn_BackToLevelMap", "Btn_Settings", "Btn_MainMenu");
+
+        GameObject adLoading = c.Panels.AdLoading = Panel(ui, "Pnl_AdLoading");
+        adLoading.AddComponent<AdLoadPnlHandler>().TxtAdTimer = Label(adLoading, "Txt_AdTimer", "");
+        adLoading.SetActive(false);
 
         Settings(ui);
         return ui;
@@ -316,7 +328,9 @@ public static class GameScenes
         Make(fader, "Img_Fader").AddComponent<Image>();
         GameObject body = Make(fader, "Body");
         Label(body, "Txt_Loading", "Loading...");
-        fader.AddComponent<SceneFader>().SceneFaderBodyHolder = body;
+        SceneFader sceneFader = fader.AddComponent<SceneFader>();
+        sceneFader.SceneFaderBodyHolder = body;
+        sceneFader.ImgProgressBar = Make(body, "Img_ProgressBar").AddComponent<Image>();
     }
 
     static Button MissionButton(UiManager ui, GameObject parent, int number)

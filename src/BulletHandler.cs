@@ -74,6 +74,12 @@ public class BulletHandler : MonoBehaviour {
 
     private void OnDisable()
     {
+        if(CompareTag("BulletPlayer"))
+        {
+            mainCamera.GetComponent<Camera>().enabled = true;
+            fpsCamera.GetComponent<Camera>().enabled = true;
+            bulletActionCamera.gameObject.SetActive(false);
+        }
     }
 
     // Update is called once per frame

@@ -158,5 +158,6 @@ public class SceneFader : GenericSingleton<SceneFader>
         FncScreenTransitionDelegate = fncScreenTransitionDelegate;
         isScreenTransition = isTranisitionStarting;
         isSceneEnding = isTranisitionStarting;
+        isSceneStarting = false;
     }
 }

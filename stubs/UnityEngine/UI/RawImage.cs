@@ -1,17 +1,10 @@
-// Stand-in for Unity's UnityEngine.UI.RawImage: a texture and the UV rectangle it is shown through
-// (0,0,1,1 by default).
+// Stand-in for Unity's UnityEngine.UI.RawImage: the UV rectangle its texture is shown through (0,0,1,1 by
+// default).
 namespace UnityEngine.UI
 {
     public class RawImage : MaskableGraphic
     {
-        Texture m_Texture;
         Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
-
-        public Texture texture
-        {
-            get { return m_Texture; }
-            set { m_Texture = value; }
-        }
 
         public Rect uvRect
         {
