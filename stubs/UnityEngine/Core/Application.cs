@@ -23,10 +23,5 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadScene(index);
         }
-
-        public static void LoadLevel(string name)
-        {
-            SceneManagement.SceneManager.LoadScene(name);
-        }
     }
 }

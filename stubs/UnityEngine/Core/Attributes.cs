@@ -1,5 +1,5 @@
 // Stand-in for Unity's inspector and scripting attributes (SerializeField, Header, Tooltip, Space,
-// HideInInspector, ContextMenu, Range, AddComponentMenu, RequireComponent). Only SerializeField has an
+// HideInInspector, ContextMenu, Range, AddComponentMenu). Only SerializeField has an
 // effect here: it marks a private field as serialized for Instantiate and AddComponent.
 using System;
 
@@ -22,48 +22,29 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
         public TooltipAttribute(string tooltip)
         {
-            this.tooltip = tooltip;
         }
     }
 
     public sealed class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
-        public SpaceAttribute()
-        {
-            height = 8f;
-        }
-
         public SpaceAttribute(float height)
         {
-            this.height = height;
         }
     }
 
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
@@ -83,17 +64,6 @@ namespace UnityEngine
     {
         public AddComponentMenu(string menuName)
         {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
         }
     }
 }

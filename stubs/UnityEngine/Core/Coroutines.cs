@@ -1,20 +1,15 @@
-// Stand-in for Unity's YieldInstruction, Coroutine, WaitForSeconds and AsyncOperation: the things a
-// coroutine may yield. The host resumes coroutines after Update (see Host.RunCoroutines).
+// Stand-in for Unity's Coroutine and AsyncOperation: the things a coroutine may yield (or null, for
+// one frame). The host resumes coroutines after Update (see Host.RunCoroutines).
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Waiting;
-        internal double m_ResumeTime;
         internal int m_YieldFrame;
         internal bool m_Done;
 
@@ -25,17 +20,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
-
-        public WaitForSeconds(float seconds)
-        {
-            m_Seconds = seconds;
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal float m_Progress;
         internal bool m_IsDone;

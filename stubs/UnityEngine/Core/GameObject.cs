@@ -144,13 +144,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> found = new List<T>();
-            AddOwn(found);
-            return found.ToArray();
-        }
-
         void AddOwn<T>(List<T> found)
         {
             foreach (Component c in m_Components)
@@ -164,74 +157,49 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default(T);
         }
 
+        // Active objects only: this one and its descendants, depth first.
         public T[] GetComponentsInChildren<T>()
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
             List<T> found = new List<T>();
-            CollectInChildren(found, includeInactive);
+            CollectInChildren(found);
             return found.ToArray();
         }
 
-        void CollectInChildren<T>(List<T> found, bool includeInactive)
+        void CollectInChildren<T>(List<T> found)
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
             {
                 return;
             }
             AddOwn(found);
             foreach (Transform child in m_Transform.m_Children)
             {
-                child.m_GameObject.CollectInChildren(found, includeInactive);
+                child.m_GameObject.CollectInChildren(found);
             }
         }
 
         public T GetComponentInParent<T>()
         {
-            T[] all = GetComponentsInParent<T>(false);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
             List<T> found = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
+            for (Transform t = m_Transform; t != null && found.Count == 0; t = t.m_Parent)
             {
-                if (includeInactive || t.m_GameObject.activeInHierarchy)
+                if (t.m_GameObject.activeInHierarchy)
                 {
                     t.m_GameObject.AddOwn(found);
                 }
             }
-            return found.ToArray();
+            return found.Count > 0 ? found[0] : default(T);
         }
 
         // ---- messages ----
 
-        public void SendMessage(string methodName)
-        {
-            Host.SendMessage(this, methodName, null, false);
-        }
-
         public void SendMessage(string methodName, object value)
         {
-            Host.SendMessage(this, methodName, value, true);
+            Host.SendMessage(this, methodName, value);
         }
 
         // ---- find ----

@@ -120,7 +120,6 @@ namespace UnityEngine
             Time.s_UnscaledDeltaTime = seconds;
             Time.s_DeltaTime = seconds * Time.timeScale;
             Time.s_Time += Time.s_DeltaTime;
-            Time.s_UnscaledTime += seconds;
             Time.s_FrameCount++;
             Input.HostBeginFrame();
 
@@ -192,17 +191,6 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 return go.transform;
-            }
-            if (fresh)
-            {
-                // Unity adds the components named by [RequireComponent] first.
-                foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                {
-                    if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null)
-                    {
-                        go.AddComponent(req.m_Type0);
-                    }
-                }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = go;
@@ -423,7 +411,7 @@ namespace UnityEngine
             }
         }
 
-        internal static void SendMessage(GameObject go, string name, object value, bool hasValue)
+        internal static void SendMessage(GameObject go, string name, object value)
         {
             if (!go.InScene || !go.activeInHierarchy)
             {
@@ -433,7 +421,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour && !c.m_Destroyed)
                 {
-                    Invoke(c, name, value, hasValue);
+                    Invoke(c, name, value, true);
                 }
             }
         }
@@ -482,15 +470,6 @@ namespace UnityEngine
             s_Coroutines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co)
-        {
-            if (co != null && co.m_Owner == owner)
-            {
-                co.m_Done = true;
-                s_Coroutines.Remove(co);
-            }
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -546,8 +525,6 @@ namespace UnityEngine
                 }
                 co.m_Waiting = current;
                 co.m_YieldFrame = Time.frameCount;
-                WaitForSeconds wait = current as WaitForSeconds;
-                co.m_ResumeTime = wait != null ? Time.s_Time + wait.m_Seconds : 0;
                 return;
             }
         }
@@ -559,10 +536,6 @@ namespace UnityEngine
                 return false;
             }
             object w = co.m_Waiting;
-            if (w is WaitForSeconds)
-            {
-                return Time.s_Time >= co.m_ResumeTime - 1e-6;
-            }
             if (w is AsyncOperation)
             {
                 return ((AsyncOperation)w).isDone;

@@ -42,11 +42,8 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public static class Input
@@ -149,19 +146,9 @@ namespace UnityEngine
             return Up(Key(key));
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return Held(Mouse(button));
-        }
-
         public static bool GetMouseButtonDown(int button)
         {
             return Down(Mouse(button));
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return Up(Mouse(button));
         }
 
         public static bool GetButton(string buttonName)

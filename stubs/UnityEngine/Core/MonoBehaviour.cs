@@ -16,16 +16,6 @@ namespace UnityEngine
             return Host.StartCoroutine(this, routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            Host.StopCoroutine(this, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Host.StopAllCoroutines(this);
-        }
-
         public static void print(object message)
         {
             Debug.Log(message);

@@ -126,11 +126,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static void SetString(string key, string value)
-        {
-            Set(key, value ?? "");
-        }
-
         public static int GetInt(string key)
         {
             return GetInt(key, 0);
@@ -153,28 +148,9 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
         }
 
-        public static string GetString(string key)
-        {
-            return GetString(key, "");
-        }
-
-        public static string GetString(string key, string defaultValue)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue;
-        }
-
         public static bool HasKey(string key)
         {
             return Values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key))
-            {
-                Save();
-            }
         }
 
         public static void DeleteAll()

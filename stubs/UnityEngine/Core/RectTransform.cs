@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.RectTransform: the Transform of UI objects. It behaves as a Transform
-// here (no layout); a GameObject's Transform is swapped for one by AddComponent<RectTransform>(), by a
-// [RequireComponent(typeof(RectTransform))], or by a UI component calling GameObject.UseRectTransform.
+// here (no layout); a GameObject's Transform is swapped for one by AddComponent<RectTransform>() or by a UI
+// component calling GameObject.UseRectTransform.
 
 namespace UnityEngine
 {

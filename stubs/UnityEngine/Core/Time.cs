@@ -4,7 +4,6 @@ namespace UnityEngine
     public static class Time
     {
         internal static double s_Time;
-        internal static double s_UnscaledTime;
         internal static float s_DeltaTime;
         internal static float s_UnscaledDeltaTime;
         internal static int s_FrameCount;
@@ -14,11 +13,6 @@ namespace UnityEngine
         public static float time
         {
             get { return (float)s_Time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)s_UnscaledTime; }
         }
 
         public static float deltaTime
@@ -51,7 +45,6 @@ namespace UnityEngine
         internal static void HostReset()
         {
             s_Time = 0;
-            s_UnscaledTime = 0;
             s_DeltaTime = 0f;
             s_UnscaledDeltaTime = 0f;
             s_FrameCount = 0;

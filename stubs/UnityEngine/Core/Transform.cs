@@ -1,16 +1,10 @@
-// Stand-in for Unity's UnityEngine.Transform and Space: position, rotation and scale relative to a
+// Stand-in for Unity's UnityEngine.Transform: position, rotation and scale relative to a
 // parent; world pose computed through the parent chain. Children are kept in sibling order.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World = 0,
-        Self = 1,
-    }
-
     public class Transform : Component
     {
         [NonSerialized] internal Transform m_Parent;
@@ -61,12 +55,6 @@ namespace UnityEngine
         {
             get { return m_LocalScale; }
             set { m_LocalScale = value; }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
         }
 
         // ---- world pose ----
@@ -125,11 +113,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         static float Div(float a, float b)
         {
             return b == 0f ? 0f : a / b;
@@ -137,25 +120,15 @@ namespace UnityEngine
 
         // ---- movement ----
 
+        // Both in the object's own space, as Unity's default Space.Self.
         public void Translate(Vector3 translation)
         {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+            position += rotation * translation;
         }
 
         public void Rotate(Vector3 axis, float angle)
         {
-            Rotate(axis, angle, Space.Self);
-        }
-
-        public void Rotate(Vector3 axis, float angle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            rotation = relativeTo == Space.Self ? rotation * q : q * rotation;
+            rotation = rotation * Quaternion.AngleAxis(angle, axis);
         }
 
         public void RotateAround(Vector3 point, Vector3 axis, float angle)
@@ -167,22 +140,17 @@ namespace UnityEngine
 
         public void LookAt(Transform target)
         {
-            LookAt(target.position, Vector3.up);
+            LookAt(target.position);
         }
 
         public void LookAt(Vector3 worldPosition)
-        {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
             Vector3 direction = worldPosition - position;
             if (direction.sqrMagnitude < 1e-10f)
             {
                 return;
             }
-            rotation = Quaternion.LookRotation(direction, worldUp);
+            rotation = Quaternion.LookRotation(direction, Vector3.up);
         }
 
         // ---- hierarchy ----

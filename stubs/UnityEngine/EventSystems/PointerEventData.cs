@@ -15,15 +15,9 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        public int pointerId { get; set; }
-
         public Vector2 position { get; set; }
 
         // Screen-space movement since the last event.
         public Vector2 delta { get; set; }
-
-        public Vector2 pressPosition { get; set; }
-
-        public int clickCount { get; set; }
     }
 }

@@ -20,13 +20,6 @@ namespace UnityEngine
             set { m_Center = value; }
         }
 
-        /// <summary>Half the size.</summary>
-        public Vector3 extents
-        {
-            get { return m_Extents; }
-            set { m_Extents = value; }
-        }
-
         public Vector3 size
         {
             get { return m_Extents * 2f; }
@@ -41,12 +34,6 @@ namespace UnityEngine
         public Vector3 max
         {
             get { return m_Center + m_Extents; }
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
         }
 
         /// <summary>True when the point is inside or on the box.</summary>
@@ -76,16 +63,10 @@ namespace UnityEngine
         {
             Vector3 lo = min;
             Vector3 hi = max;
-            SetMinMax(
-                new Vector3(Math.Min(lo.x, point.x), Math.Min(lo.y, point.y), Math.Min(lo.z, point.z)),
-                new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
-        }
-
-        /// <summary>Grows the box to include the other box.</summary>
-        public void Encapsulate(Bounds other)
-        {
-            Encapsulate(other.min);
-            Encapsulate(other.max);
+            lo = new Vector3(Math.Min(lo.x, point.x), Math.Min(lo.y, point.y), Math.Min(lo.z, point.z));
+            hi = new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z));
+            m_Extents = (hi - lo) * 0.5f;
+            m_Center = lo + m_Extents;
         }
 
         /// <summary>

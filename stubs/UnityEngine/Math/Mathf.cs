@@ -10,7 +10,6 @@ namespace UnityEngine
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Epsilon = float.Epsilon;
 
         public static float Sin(float f)
         {
@@ -56,12 +55,6 @@ namespace UnityEngine
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
-        }
-
-        /// <summary>Nearest integer; halves go to the even one, as Unity.</summary>
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f);
         }
 
         public static float Clamp(float value, float min, float max)
@@ -120,12 +113,6 @@ namespace UnityEngine
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        /// <summary>True when a and b differ by less than a tiny relative (or minimal absolute) amount.</summary>
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Max(1e-6f * Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         }
     }
 }

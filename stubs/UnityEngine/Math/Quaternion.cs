@@ -191,12 +191,6 @@ namespace UnityEngine
             return Normalize(q);
         }
 
-        /// <summary>Spherical blend at constant angular speed, t clamped to 0..1, taking the short way round.</summary>
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
         private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             a = Normalize(a);

@@ -34,15 +34,12 @@ namespace UnityEngine
         public struct HostOneShot
         {
             public AudioClip Clip;
-            public float VolumeScale;
         }
 
         public AudioClip clip;
         public bool loop;
         public bool playOnAwake = true;
-        public float pitch = 1f;
         public float spatialBlend;
-        public bool mute;
 
         private float m_Volume = 1f;
 
@@ -108,7 +105,6 @@ namespace UnityEngine
             }
             HostOneShot shot;
             shot.Clip = clip;
-            shot.VolumeScale = volumeScale;
             HostOneShots.Add(shot);
         }
 

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         /// <summary>
         /// One recorded shape. Kind is "WireSphere", "Sphere", "WireCube", "Cube" or "Line". Position is the
-        /// center (or the line's start); Size the cube's size; Radius the sphere's; To the line's end.
+        /// center (or the line's start); Size the cube's size; Radius the sphere's.
         /// </summary>
         public struct HostShape
         {
@@ -16,7 +16,6 @@ namespace UnityEngine
             public Vector3 Position;
             public Vector3 Size;
             public float Radius;
-            public Vector3 To;
             public Color Color;
         }
 
@@ -33,43 +32,36 @@ namespace UnityEngine
 
         public static void DrawWireSphere(Vector3 center, float radius)
         {
-            Add("WireSphere", center, Vector3.zero, radius, center);
+            Add("WireSphere", center, Vector3.zero, radius);
         }
 
         public static void DrawSphere(Vector3 center, float radius)
         {
-            Add("Sphere", center, Vector3.zero, radius, center);
+            Add("Sphere", center, Vector3.zero, radius);
         }
 
         public static void DrawWireCube(Vector3 center, Vector3 size)
         {
-            Add("WireCube", center, size, 0f, center);
+            Add("WireCube", center, size, 0f);
         }
 
         public static void DrawCube(Vector3 center, Vector3 size)
         {
-            Add("Cube", center, size, 0f, center);
+            Add("Cube", center, size, 0f);
         }
 
         public static void DrawLine(Vector3 from, Vector3 to)
         {
-            Add("Line", from, Vector3.zero, 0f, to);
+            Add("Line", from, Vector3.zero, 0f);
         }
 
-        /// <summary>Recorded as a Line from from to from + direction.</summary>
-        public static void DrawRay(Vector3 from, Vector3 direction)
-        {
-            Add("Line", from, Vector3.zero, 0f, from + direction);
-        }
-
-        private static void Add(string kind, Vector3 position, Vector3 size, float radius, Vector3 to)
+        private static void Add(string kind, Vector3 position, Vector3 size, float radius)
         {
             HostShape s;
             s.Kind = kind;
             s.Position = position;
             s.Size = size;
             s.Radius = radius;
-            s.To = to;
             s.Color = s_Color;
             HostDrawn.Add(s);
         }

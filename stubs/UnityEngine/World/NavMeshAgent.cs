@@ -10,13 +10,10 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f;
         public float angularSpeed = 120f;
-        public float acceleration = 8f;
-        public float stoppingDistance;
 
         [NonSerialized] private Vector3 m_Destination;
         [NonSerialized] private bool m_HasPath;
         [NonSerialized] private bool m_PathPending;
-        [NonSerialized] private bool m_IsStopped;
         [NonSerialized] private Vector3 m_Velocity;
 
         public Vector3 destination
@@ -46,33 +43,14 @@ namespace UnityEngine.AI
             get { return m_HasPath; }
         }
 
-        /// <summary>Straight-line distance left to the destination; 0 with no path.</summary>
-        public float remainingDistance
-        {
-            get { return m_HasPath || m_PathPending ? Vector3.Distance(transform.position, m_Destination) : 0f; }
-        }
-
-        public bool isStopped
-        {
-            get { return m_IsStopped; }
-            set { m_IsStopped = value; }
-        }
-
         public Vector3 velocity
         {
             get { return m_Velocity; }
         }
 
-        /// <summary>Obsolete in Unity: same as isStopped = false.</summary>
+        // Obsolete in Unity: lets a stopped agent move again. Nothing stops an agent here.
         public void Resume()
         {
-            m_IsStopped = false;
-        }
-
-        /// <summary>Obsolete in Unity: same as isStopped = true.</summary>
-        public void Stop()
-        {
-            m_IsStopped = true;
         }
 
         // Disabling the agent drops its path, as Unity takes it off the nav mesh.
@@ -105,7 +83,7 @@ namespace UnityEngine.AI
                 m_HasPath = true;
             }
             m_Velocity = Vector3.zero;
-            if (!m_HasPath || m_IsStopped || dt <= 0f)
+            if (!m_HasPath || dt <= 0f)
             {
                 return;
             }
@@ -117,7 +95,7 @@ namespace UnityEngine.AI
                 t.rotation = Quaternion.RotateTowards(t.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);
             }
             float distance = toGoal.magnitude;
-            if (distance > stoppingDistance && distance > 1e-4f)
+            if (distance > 1e-4f)
             {
                 float step = Math.Min(Math.Max(speed, 0f) * dt, distance);
                 t.position = t.position + toGoal * (step / distance);

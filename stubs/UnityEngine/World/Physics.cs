@@ -52,7 +52,6 @@ namespace UnityEngine
         public Collider collider { get { return m_Collider; } }
         public GameObject gameObject { get { return m_Collider.gameObject; } }
         public Transform transform { get { return m_Collider.transform; } }
-        public Rigidbody rigidbody { get { return m_Collider.attachedRigidbody; } }
     }
 
     public static class Physics

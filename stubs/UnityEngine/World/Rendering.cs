@@ -187,13 +187,6 @@ namespace UnityEngine
     {
         private Vector3[] m_Positions = new Vector3[2];
 
-        /// <summary>2 by default, as Unity; growing keeps the points and adds zeros.</summary>
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length)
