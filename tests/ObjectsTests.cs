@@ -179,22 +179,26 @@ public class ObjectsTests : WorldTest
     }
 
     [Fact]
-    public void VerticalSwipesAskForOneActionATouchAndATapResetsTheGiantAnims()
+    public void VerticalSwipesAskForOneActionATouchAndATapResetsTheGiantAnimsAndClearsTheDebugText()
     {
-        vThirdPersonController player = null;
-        GamePlay(() =>
-        {
-            player = Player();
-            player.gameObject.AddComponent<DalraVex.InputHandler>().playerController = player;
-        });
+        GameScenes.AddAll();
+        SceneManager.LoadScene("S3_GamePlay");
+        Host.Run(0.1f);
+        vThirdPersonController player = GameObject.FindGameObjectWithTag("Player").GetComponent<vThirdPersonController>();
+        UiManager ui = UiManager.Instance;
+        ui.IsDebugOn = true;
+        ui.FncDebug(true, "debug");
         Touch(new Vector2(100, 100), new Vector2(110, 200), new Vector2(110, 300));
         Touch(new Vector2(100, 300), new Vector2(105, 100));
         Touch(new Vector2(100, 100), new Vector2(200, 150));
         Assert.Equal(new[] { 1, 2 }, player.Actions);
         Assert.Equal(0, player.ResetGiantAnimsCount);
+        Assert.True(ui.ClsUi.Panels.Extra.activeSelf);
 
         Touch(new Vector2(50, 50), new Vector2(53, 52));
         Assert.Equal(1, player.ResetGiantAnimsCount);
+        Assert.False(ui.ClsUi.Panels.Extra.activeSelf);
+        Assert.Equal("", ui.ClsUi.Panels.Extra.transform.Find("Txt_DebugMobile").GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]
