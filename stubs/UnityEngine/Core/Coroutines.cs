@@ -1,14 +1,13 @@
-// Stand-in for Unity's Coroutine and AsyncOperation: the things a coroutine may yield (or null, for
-// one frame). The host resumes coroutines after Update (see Host.RunCoroutines).
+// Stand-in for Unity's Coroutine and AsyncOperation: a running coroutine, which may yield null (one
+// frame) or an AsyncOperation. The host resumes coroutines after Update (see Host.RunCoroutines).
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator m_Routine;
         internal object m_Waiting;
         internal int m_YieldFrame;
         internal bool m_Done;
@@ -16,7 +15,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Stack.Push(routine);
+            m_Routine = routine;
         }
     }
 

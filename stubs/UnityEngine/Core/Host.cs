@@ -448,11 +448,7 @@ namespace UnityEngine
                     {
                         c.m_Started = true;
                         any = true;
-                        IEnumerator routine = Invoke(c, "Start", null, false) as IEnumerator;
-                        if (routine != null && !c.m_Destroyed)
-                        {
-                            StartCoroutine((MonoBehaviour)c, routine);
-                        }
+                        Invoke(c, "Start", null, false);
                     }
                 }
                 if (!any)
@@ -484,49 +480,31 @@ namespace UnityEngine
             }
         }
 
-        // Runs the coroutine to its next yield (nested IEnumerators run inside it).
+        // Runs the coroutine to its next yield.
         static void Advance(Coroutine co)
         {
-            while (!co.m_Done)
+            bool more;
+            try
             {
-                IEnumerator top = co.m_Stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    co.m_Done = true;
-                    s_Coroutines.Remove(co);
-                    return;
-                }
-                if (co.m_Done)
-                {
-                    return;
-                }
-                if (!more)
-                {
-                    co.m_Stack.Pop();
-                    if (co.m_Stack.Count == 0)
-                    {
-                        co.m_Done = true;
-                        s_Coroutines.Remove(co);
-                    }
-                    continue;
-                }
-                object current = top.Current;
-                IEnumerator nested = current as IEnumerator;
-                if (nested != null)
-                {
-                    co.m_Stack.Push(nested);
-                    continue;
-                }
-                co.m_Waiting = current;
-                co.m_YieldFrame = Time.frameCount;
+                more = co.m_Routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (co.m_Done)
+            {
                 return;
             }
+            if (!more)
+            {
+                co.m_Done = true;
+                s_Coroutines.Remove(co);
+                return;
+            }
+            co.m_Waiting = co.m_Routine.Current;
+            co.m_YieldFrame = Time.frameCount;
         }
 
         static bool Ready(Coroutine co)
@@ -535,16 +513,8 @@ namespace UnityEngine
             {
                 return false;
             }
-            object w = co.m_Waiting;
-            if (w is AsyncOperation)
-            {
-                return ((AsyncOperation)w).isDone;
-            }
-            if (w is Coroutine)
-            {
-                return ((Coroutine)w).m_Done;
-            }
-            return true;
+            AsyncOperation op = co.m_Waiting as AsyncOperation;
+            return op == null || op.isDone;
         }
 
         static void RunCoroutines()
