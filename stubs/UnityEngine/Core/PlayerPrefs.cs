@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.PlayerPrefs: int, float and string values kept in a file
+// Stand-in for Unity's UnityEngine.PlayerPrefs: int and float values kept in a file
 // (playerprefs.txt) in the folder named by the environment variable PLAYERPREFS_DIR (default: a folder
 // under the temp dir). Written on every change, read back by Host.Reset.
 using System;
@@ -38,7 +38,7 @@ namespace UnityEngine
             }
         }
 
-        // File format: one entry a line, "i|f|s <tab> escaped key <tab> escaped value".
+        // File format: one entry a line, "i|f <tab> key <tab> value".
         internal static void HostLoad()
         {
             s_Values = new Dictionary<string, object>();
@@ -54,19 +54,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                string key = Unescape(parts[1]);
-                string text = Unescape(parts[2]);
-                switch (parts[0])
+                if (parts[0] == "i")
                 {
-                    case "i":
-                        s_Values[key] = int.Parse(text, CultureInfo.InvariantCulture);
-                        break;
-                    case "f":
-                        s_Values[key] = float.Parse(text, CultureInfo.InvariantCulture);
-                        break;
-                    case "s":
-                        s_Values[key] = text;
-                        break;
+                    s_Values[parts[1]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
+                }
+                else
+                {
+                    s_Values[parts[1]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -78,36 +72,12 @@ namespace UnityEngine
             StringBuilder sb = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in Values)
             {
-                string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
                 string text = kv.Value is float
                     ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture)
-                    : Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-                sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(text)).Append('\n');
+                    : ((int)kv.Value).ToString(CultureInfo.InvariantCulture);
+                sb.Append(kv.Value is int ? "i" : "f").Append('\t').Append(kv.Key).Append('\t').Append(text).Append('\n');
             }
             File.WriteAllText(path, sb.ToString(), Encoding.UTF8);
-        }
-
-        static string Escape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        }
-
-        static string Unescape(string s)
-        {
-            StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] == '\\' && i + 1 < s.Length)
-                {
-                    i++;
-                    sb.Append(s[i] == 't' ? '\t' : s[i] == 'n' ? '\n' : s[i] == 'r' ? '\r' : s[i]);
-                }
-                else
-                {
-                    sb.Append(s[i]);
-                }
-            }
-            return sb.ToString();
         }
 
         static void Set(string key, object value)
