@@ -60,7 +60,7 @@ public static class GameScenes
         Body(player);
         AdInvectorTpc tpc = player.AddComponent<AdInvectorTpc>();
         player.AddComponent<ObjectHandler>().ClsObjectType.EnumObjectType = Target.Player;
-        player.AddComponent<DamageHandler>();
+        player.AddComponent<DamageHandler>().RagdollDummy = Host.Prefab("PlayerRagdoll");
         player.AddComponent<DalraVex.InputHandler>().playerController = tpc;
         GameObject fpsCamera = Make(player, "FpsCamera");
         fpsCamera.transform.localPosition = new Vector3(0, 1.6f, 0);
@@ -160,9 +160,9 @@ public static class GameScenes
         GameObject hurt = Make(hud, "Img_PlayerHurtEffects");
         for (int i = 1; i <= 3; i++)
         {
-            Make(hurt, "Img_Hurt (" + i + ")").AddComponent<Image>().gameObject.SetActive(false);
+            FlashImage(hurt, "Img_Hurt (" + i + ")");
         }
-        Make(hud, "Img_HeadShot").AddComponent<Image>().gameObject.SetActive(false);
+        FlashImage(hud, "Img_HeadShot");
         Btn(ui, gamePlay, "Btn_Pause");
         ui.AimLockBtnOutline = new Outline[] { Btn(ui, gamePlay, "Btn_Aim").gameObject.AddComponent<Outline>() };
         c.Images.SniperScope = Make(gamePlay, "Img_SniperScope");
@@ -257,6 +257,7 @@ public static class GameScenes
         ai.EyeSight = eye;
         ai.Bullet = enemyBullet;
         ai.BulletSpawner = bulletSpawner.transform;
+        enemy.AddComponent<ShootingClip>();
     }
 
     /// <summary>
@@ -289,7 +290,23 @@ public static class GameScenes
         handler.BlastEffect = Make(bullet, "BlastEffect");
         handler.fpsCamera = fpsCamera;
         handler.bulletActionCamera = actionCamera;
+        // A shot that hits nothing ends: the player's, made per shot, is destroyed; the enemy's goes back
+        // to the pool.
+        ObjectDestroyer life = bullet.AddComponent<ObjectDestroyer>();
+        life.DestroyMethod = tag == "BulletPlayer" ? ObjectDestroyer.DestroyMethods.Destroy : ObjectDestroyer.DestroyMethods.Hide;
+        life.ObjLifeTime = tag == "BulletPlayer" ? 1 : 3;
         return bullet;
+    }
+
+    /// <summary>
+    /// A HUD image that hides itself a second after it is shown.
+    /// </summary>
+    static void FlashImage(GameObject parent, string name)
+    {
+        GameObject image = Make(parent, name);
+        image.AddComponent<Image>();
+        image.AddComponent<ObjectDestroyer>().TimerType = ObjectDestroyer.TimerTypes.Unscaled;
+        image.SetActive(false);
     }
 
     static PoolingManager.ObjectsToPool Pool(string name, GameObject prefab, Transform parent)

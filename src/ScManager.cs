@@ -312,6 +312,8 @@ public class ScManager : GenericSingleton<ScManager>
     public void FncResetPlayer(LevelHandler lvlHandlerScript)
     {
         Player.GetComponent<ObjectHandler>().FncReset();
+        // A dead player was switched off, so it is switched on again after its reset.
+        Player.gameObject.SetActive(true);
     }
 
     public void FncResetEnemies(LevelHandler lvlHandlerScript)

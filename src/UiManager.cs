@@ -244,6 +244,9 @@ public class UiManager : GenericSingleton<UiManager> {
             // are applied or reset.
             ClsUi.Toggles.Rain.isOn = true;
             PlayerPrefs.SetInt("TglRain", 0);
+        } else {
+            // Later starts show the saved settings.
+            ResetUiToLastSettings();
         }
     }
 
@@ -737,14 +740,20 @@ public class UiManager : GenericSingleton<UiManager> {
 
             case "Btn_NextLevel":
                 ClsUi.Panels.LevelComplete.SetActive(false);
-                FncPauseGame(false);
-                // Restarts the countdown from the level's full time so the next run does not begin
-                // at 00:00 and fail at once.
-                missionTime = ScManager.Instance.TotalMissionTime;
+                // The next level's intro comes up as from the level map; after the scene's last
+                // level, the level map itself.
+                if (levelId + 1 < ScManager.Instance.Levels.childCount) {
+                    FncSelectLevel(levelId + 1);
+                } else {
+                    FncGoToLevelMap();
+                }
                 break;
 
             case "Btn_BackToLevelMap":
                 FncPauseGame(false);
+                // Leaving the level stops its mission, so its countdown cannot fail it on the map.
+                ScManager.Instance.IsLevelStarted = false;
+                ScManager.Instance.IsMissionStarted = false;
                 ShowPnlSelectLevel(true);
                 FncGoToLevelMap();
                 break;

@@ -184,6 +184,15 @@ public class CombatTests : WorldTest
         GameObject blast = bullet.GetComponent<BulletHandler>().BlastEffect;
         Assert.True(blast.activeSelf);
         Assert.Equal(0.5f, blast.transform.position.z, 2);
+
+        // A shot that hits nothing goes back to the pool after its lifetime.
+        ai.BulletSpawner.rotation = Quaternion.Euler(-90, 0, 0);
+        ai.EventShootBullet();
+        bullet = FiredEnemyBullet();
+        Host.Run(2.9f);
+        Assert.True(bullet.activeSelf);
+        Host.Run(0.2f);
+        Assert.False(bullet.activeSelf);
     }
 
     [Fact]
@@ -221,6 +230,18 @@ public class CombatTests : WorldTest
         Assert.False(action.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0.02f, Time.fixedDeltaTime, 5);
+
+        // A shot that hits nothing is destroyed after its lifetime, and the view comes back with it.
+        sc.Player.rotation = Quaternion.Euler(0, 180, 0);
+        Input.SetMouseButton(0, true);
+        Host.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+        bullet = action.GetComponent<SmoothFollowCSharp>().Target;
+        Assert.Equal(0.4f, Time.timeScale);
+        Host.Run(3f);
+        Assert.False(bullet);
+        Assert.True(sc.GoMainCamera.GetComponent<Camera>().enabled);
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
@@ -256,7 +277,6 @@ public class CombatTests : WorldTest
         if (playerDies)
         {
             DamageHandler player = sc.Player.GetComponent<DamageHandler>();
-            player.RagdollDummy = Host.Prefab("PlayerRagdoll");
             player.FncApplyDamage(100, Enemy(sc, 0), Vector3.zero, 10);
             // UiManager.FncPlayerDied hides the panels.
             Assert.False(UiManager.Instance.ClsUi.Panels.GamePlay.activeSelf);

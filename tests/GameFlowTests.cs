@@ -249,6 +249,18 @@ public class GameFlowTests : WorldTest
         UiManager.Instance.FncSelectLevel(0);
         UiManager.Instance.FncMissionComplete(true, 3, 0);
         Assert.Equal(2, PlayerPrefs.GetInt("S3_GamePlayTotalLevelsUnlocked"));
+
+        // Next level brings up the following level's intro; after the last level, the level map.
+        Click("Btn_NextLevel");
+        Assert.False(Ui.Panels.LevelComplete.activeSelf);
+        Assert.True(Ui.Panels.LevelIntro.activeSelf);
+        Assert.Equal(level.LevelDetail, Ui.Texts.LevelIntro.text);
+        Assert.True(level.gameObject.activeSelf && sc.IsMissionStarted);
+        UiManager.Instance.FncSelectLevel(2);
+        UiManager.Instance.FncMissionComplete(true, 4, 0);
+        Click("Btn_NextLevel");
+        Assert.False(Ui.Panels.LevelIntro.activeSelf);
+        Assert.True(Ui.Panels.SelectLevel.activeSelf);
     }
 
     [Fact]
@@ -281,24 +293,44 @@ public class GameFlowTests : WorldTest
         Assert.True(sc.IsMissionStarted && sc.IsLevelStarted);
         Assert.StartsWith("01:2", Ui.Texts.MissionTime.text);
 
+        // The player outlasts the enemies' fire here, so the clock runs out.
+        DamageHandler player = sc.Player.GetComponent<DamageHandler>();
+        player.CurrentHealth = 1e6f;
         Host.Run(sc.TotalMissionTime, 0.25f);
         Assert.True(Ui.Panels.LevelFail.activeSelf);
         Assert.False(Ui.Panels.LevelPass.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(0, PlayerPrefs.GetInt("S3_GamePlayTotalLevelsUnlocked"));
 
-        Click("Btn_NextLevel");
-        Assert.False(Ui.Panels.LevelComplete.activeSelf);
-        Assert.Equal(1f, Time.timeScale);
-
-        UiManager.Instance.FncPlayerDied();
+        // The enemies fire back until the player falls, and the level fails 3 s later.
+        Click("Btn_Replay");
+        Host.Run(3f);
+        for (int i = 0; i < 3600 && !player.IsDead; i++)
+        {
+            Host.Step(1f / 60f);
+        }
+        Assert.False(player.gameObject.activeSelf);
         Host.Run(2.9f);
         Assert.False(Ui.Panels.LevelComplete.activeSelf);
         Host.Run(0.2f);
         Assert.True(Ui.Panels.LevelFail.activeSelf);
 
+        // Replay brings the player back, and it fires again.
+        Click("Btn_Replay");
+        Host.Run(3f);
+        Assert.True(player.gameObject.activeSelf);
+        Assert.False(player.IsDead);
+        Input.SetMouseButton(0, true);
+        Host.Step(1f / 60f);
+        Input.SetMouseButton(0, false);
+        Assert.Contains(Object.FindObjectsOfType<BulletHandler>(), b => b.CompareTag("BulletPlayer"));
+
+        // Leaving from pause stops the mission: its clock fails nothing on the map.
+        Click("Btn_Pause");
         Click("Btn_BackToLevelMap");
         Assert.True(Ui.Panels.SelectLevel.activeSelf);
+        Host.Run(sc.TotalMissionTime, 0.25f);
+        Assert.False(Ui.Panels.LevelComplete.activeSelf);
 
         // From level id 9 on, the way back leads to the main menu.
         UiManager.Instance.FncSelectLevel(9);
@@ -378,6 +410,13 @@ public class GameFlowTests : WorldTest
         Assert.False(Ui.Toggles.Rain.isOn);
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("SdrSfxVal"));
 
+        // The next start shows the saved settings.
+        SceneManager.LoadScene("S1_MainMenu");
+        Host.Run(0.1f);
+        sdr = Ui.Sliders;
+        Assert.Equal(new[] { 0.3f, 0.4f }, new[] { sdr.Sfx.value, sdr.Music.value });
+        Assert.True(Ui.Toggles.Rain.isOn);
+
         Button sound = UiObject("Btn_Sound").GetComponent<Button>();
         sound.spriteState = new SpriteState { pressedSprite = new Sprite("On"), disabledSprite = new Sprite("Off") };
         Click("Btn_Sound");
@@ -417,6 +456,9 @@ public class GameFlowTests : WorldTest
         ScManager.Instance.FncRegisterEnemyHeadShot();
         Assert.Equal(1, ScManager.Instance.EnemyHeadShot);
         Assert.True(UiObject("Img_HeadShot").activeSelf);
+        // The scene's ObjectDestroyer hides them again.
+        Host.Run(1.1f);
+        Assert.False(UiObject("Img_HeadShot").activeSelf || hurt.GetChild(0).gameObject.activeSelf);
 
         ui.FncWeaponAim(true);
         Assert.True(Ui.Images.SniperScope.activeSelf);
