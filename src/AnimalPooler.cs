@@ -68,6 +68,13 @@ public class AnimalPooler : MonoBehaviour {
 
 						if (Physics.Raycast (ray, out hit, 1000f, PoolObjects [i].SpawnLayer)) {
 							raycastSpawnPointOnGround = hit.point;
+							obj.transform.position = raycastSpawnPointOnGround;
+							obj.GetComponent<AnimalAi> ().FncSpawned (asp, spawnPoint);
+							ListAnimalAi.Add (obj.GetComponent<AnimalAi> ());
+							if (PoolObjects [i].HolderParent) {
+								obj.transform.parent = PoolObjects [i].HolderParent;
+							}
+							obj.SetActive (true);
 						} else {
 							k--;
 						}

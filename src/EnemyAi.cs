@@ -294,8 +294,8 @@ public class EnemyAi : MonoBehaviour {
 				RandomPatrol ();
 			}
 		} else if (EnumEnemyState == EnemyStates.Alert) {
-			PlayerInSightAction ();
 			FollowPath ();
+			PlayerInSightAction ();
 			RotateCharacter ();
 			FindDirection ();
 			SelectAnimation (2);

@@ -61,7 +61,6 @@ public class SmoothFollowCSharp : MonoBehaviour {
 		if (!FollowVelocity) {
 			wantedRotationAngle = Target.transform.eulerAngles.y;
 		}
-		wantedRotationAngle = Target.eulerAngles.y;
 
 		// For example, a target at y 2 with Height 5 gives a wanted height of 7. With
 		// HeightDamping 2 and a step of 0.02 s, each step closes 4% of the gap.

@@ -230,13 +230,17 @@ public class AiTests : WorldTest
             Go("Player", new Vector3(0, 0, 30), null, "Player");
             Go("FarCover", new Vector3(-20, 0, 0), null, "CoverPoint");
             Go("NearCover", new Vector3(5, 0, 0.5f), null, "CoverPoint");
-            ai = Enemy(Vector3.zero, EnemyAi.EnemyTypes.Patrol, Route(Vector3.zero, new Vector3(8, 0, 0)));
+            ai = Enemy(Vector3.zero, EnemyAi.EnemyTypes.Patrol, Route(Vector3.zero, new Vector3(0, 0, -8)));
             ai.CanCover = true;
         });
         Mission();
         ai.FncPlayerInSight();
-        Host.Run(3f);
+        Host.Run(1f);
         Assert.Equal(EnemyAi.EnemyTypes.Stationary, ai.EnumEnemyType);
+        Assert.True(Flat(ai.transform.position - new Vector3(5, 0, 0.5f)) < 2);
+        Host.Run(4f);
+        var animator = ai.GetComponent<Animator>();
+        Assert.True(animator.GetBool("Crouching") || animator.GetBool("Shooting"));
     }
 
     // ---------- NpcAi ----------
@@ -530,7 +534,8 @@ public class AiTests : WorldTest
             pooler = Go("Pooler", Vector3.zero).AddComponent<AnimalPooler>();
             pooler.UniversalSpawnPointsHolder = points;
             pooler.UniversalSpawnLayer = 1 << 8;
-            pooler.PoolObjects = new[] { new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 4, HolderParent = holder } };
+            pooler.PoolObjects = new[] { new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 4, HolderParent = holder },
+                new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 2, HolderParent = holder, SpawnLayer = 1 << 8 } };
         });
         Host.Step(Frame);
         void AtAPoint(AnimalAi ai)
@@ -542,11 +547,11 @@ public class AiTests : WorldTest
             if (asp == box) Assert.True(Mathf.Abs(p.x - 50) <= 3 && Mathf.Abs(p.z) <= 3);
             else Assert.True(Flat(p - circle.transform.position) <= 4);
         }
-        Assert.Equal(4, pooler.ListAnimalAi.Count);
-        Assert.Equal(4, holder.childCount);
+        Assert.Equal(6, pooler.ListAnimalAi.Count);
+        Assert.Equal(6, holder.childCount);
         foreach (var ai in pooler.ListAnimalAi) AtAPoint(ai);
 
-        var animal = pooler.ListAnimalAi[0];
+        var animal = pooler.ListAnimalAi[5];
         animal.transform.position = new Vector3(0, 0, 100);
         animal.FncResetAnimalAi();
         AtAPoint(animal);

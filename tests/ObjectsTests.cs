@@ -281,6 +281,17 @@ public class ObjectsTests : WorldTest
         Host.Run(4f);
         Near(new Vector3(-5, 6, 5), cam.transform.position);
         Near((target.position + Vector3.up * 2.5f - cam.transform.position).normalized, cam.transform.forward);
+        // Walking sideways (+z, facing +x): behind the motion, or without FollowVelocity behind the facing.
+        foreach (bool follow in new[] { true, false })
+        {
+            cam.FollowVelocity = follow;
+            for (int i = 0; i < 200; i++)
+            {
+                target.position += new Vector3(0, 0, 0.1f);
+                Host.Step(0.02f);
+            }
+            Near(target.position + (follow ? new Vector3(0, 5, -10) : new Vector3(-10, 5, 0)), cam.transform.position);
+        }
     }
 
     [Fact]
