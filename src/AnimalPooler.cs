@@ -51,14 +51,7 @@ public class AnimalPooler : MonoBehaviour {
 						if (Physics.Raycast (ray, out hit, 1000f, UniversalSpawnLayer)) {
 							raycastSpawnPointOnGround = hit.point;
 
-							obj.transform.position = raycastSpawnPointOnGround;
-							obj.GetComponent<AnimalAi> ().FncSpawned (asp, spawnPoint);
-							ListAnimalAi.Add (obj.GetComponent<AnimalAi> ());
-
-							if (PoolObjects [i].HolderParent) {
-								obj.transform.parent = PoolObjects [i].HolderParent;
-							}
-							obj.SetActive (true);
+							PlaceSpawnedObject (obj, raycastSpawnPointOnGround, asp, spawnPoint, PoolObjects [i].HolderParent);
 						} else {
 							k--;
 						}
@@ -68,13 +61,7 @@ public class AnimalPooler : MonoBehaviour {
 
 						if (Physics.Raycast (ray, out hit, 1000f, PoolObjects [i].SpawnLayer)) {
 							raycastSpawnPointOnGround = hit.point;
-							obj.transform.position = raycastSpawnPointOnGround;
-							obj.GetComponent<AnimalAi> ().FncSpawned (asp, spawnPoint);
-							ListAnimalAi.Add (obj.GetComponent<AnimalAi> ());
-							if (PoolObjects [i].HolderParent) {
-								obj.transform.parent = PoolObjects [i].HolderParent;
-							}
-							obj.SetActive (true);
+							PlaceSpawnedObject (obj, raycastSpawnPointOnGround, asp, spawnPoint, PoolObjects [i].HolderParent);
 						} else {
 							k--;
 						}
@@ -82,6 +69,17 @@ public class AnimalPooler : MonoBehaviour {
 				}
 			}
 		}
+	}
+
+	void PlaceSpawnedObject (GameObject obj, Vector3 groundPos, AnimalSpawnPoint asp, Transform spawnPoint, Transform holderParent) {
+		obj.transform.position = groundPos;
+		obj.GetComponent<AnimalAi> ().FncSpawned (asp, spawnPoint);
+		ListAnimalAi.Add (obj.GetComponent<AnimalAi> ());
+
+		if (holderParent) {
+			obj.transform.parent = holderParent;
+		}
+		obj.SetActive (true);
 	}
 
 	/// <summary>
