@@ -58,9 +58,9 @@ public class AdLoadPnlHandler : MonoBehaviour
                 timerAdPnlHide = 0;
                 // Fires once: after reaching zero the timer stays at 0 until OnEnable resets it.
                 gameObject.SetActive(false);
-                // sceneName stays null until FncAfterAdIsShown is called, and null is not equal to
-                // string.Empty.
-                if (sceneName != string.Empty && FindObjectOfType<SceneFader>())
+                // sceneName stays null until FncAfterAdIsShown is called; without a name no scene
+                // is loaded.
+                if (!string.IsNullOrEmpty(sceneName) && FindObjectOfType<SceneFader>())
                 {
                     GenericSingleton<SceneFader>.Instance.FncLoadScene(sceneName);
                 }

@@ -40,6 +40,8 @@ public class AiPath : MonoBehaviour
             {
                 for (int i = 0; i < PathPoints.Count; i++)
                 {
+                    // An unassigned or destroyed entry is skipped.
+                    if (!PathPoints[i]) continue;
                     Gizmos.color = GizmoColor;
                     switch (GizmoShape)
                     {
@@ -57,8 +59,8 @@ public class AiPath : MonoBehaviour
                             break;
                     }
 
-                    // Only pairs where both points exist get a line; shapes above are still drawn
-                    // for every entry.
+                    // Only pairs where both points exist get a line; shapes above are drawn for
+                    // every entry that exists.
                     if (i < PathPoints.Count - 1 && PathPoints[i] && PathPoints[i + 1] && PathPoints.Count > 0)
                     {
                         Gizmos.color = Color.green;
@@ -66,7 +68,7 @@ public class AiPath : MonoBehaviour
                         {
                             Gizmos.DrawLine(PathPoints[i].position, PathPoints[i + 1].position);
                         }
-                        if (i < PathPoints.Count - 2)
+                        if (i < PathPoints.Count - 2 && PathPoints[PathPoints.Count - 1] && PathPoints[0])
                         {
                             // Closing line from the last point back to the first, redrawn for each
                             // of the early points; with two points it is never drawn.

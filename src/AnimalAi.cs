@@ -239,9 +239,9 @@ public class AnimalAi : Thing
     }
     void SelectRandomTravelPoint()
     {
-        // Loop repeats while the ray hits a layer outside TravelLayerMask; a ray that hits nothing
-        // ends it and the unprojected point is kept.
-        for (int i = 0; i < 1; i++)
+        // Loop repeats while the ray hits a layer outside TravelLayerMask, up to 100 rays; a ray
+        // that hits nothing, or the last try, ends it and the unprojected point is kept.
+        for (int i = 0, tries = 0; i < 1 && tries < 100; i++, tries++)
         {
             //pick new point
             targetTravelPos = NpcSpawnerScript.FncSelectRandomPos();
@@ -256,7 +256,6 @@ public class AnimalAi : Thing
                 }
                 else
                 {
-                    // No retry limit: if rays keep hitting excluded layers this never ends.
                     i--;
                 }
             }

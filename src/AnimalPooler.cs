@@ -35,8 +35,9 @@ public class AnimalPooler : MonoBehaviour {
 				float spawnRadius = asp.SpawnRadius;
 
 				// Runs until one successful ground hit: a missed raycast decrements k so the same
-				// object retries with a new random point, with no retry limit.
-				for (int k = 0; k < 1; k++) {
+				// object retries with a new random point, up to 100 tries; after that it stays
+				// inactive and unregistered.
+				for (int k = 0, tries = 0; k < 1 && tries < 100; k++, tries++) {
 					Vector3 randPos = asp.FncGetRandomPoint ();
 					Vector3 raycastSpawnPointOnGround = randPos;
 					// The universal layer is used only when this pool entry has no SpawnLayer of

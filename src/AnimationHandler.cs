@@ -31,8 +31,7 @@ public class AnimationHandler : StateMachineBehaviour
             LoopFirstSound,             //loop the first sound with no delay
             LoopFullArray,              //loop the array one after the other with "SingleSoundLifeTime" delay
             /// <summary>
-            /// Starts nothing on enter; a random clip is only picked when timerSoundLife is already
-            /// running.
+            /// Plays a random clip on enter and another one every SingleSoundLifeTime.
             /// </summary>
             PlayRandomSound,
         }
@@ -98,6 +97,7 @@ public class AnimationHandler : StateMachineBehaviour
     private AudioSource myAudioSource;
     private int curSoundId;
     private bool isAnimationPlaying;
+    private bool isNormalTimeStartApplied;
     private ObjectHandler objectHandlerScript;
     private float timerSoundLife;
 
@@ -108,6 +108,8 @@ public class AnimationHandler : StateMachineBehaviour
         // below.
         EnterState(animator);
         HandleSound();
+        // The Start event shows once per entry, so a later Mid or End hide is not undone.
+        isNormalTimeStartApplied = false;
 
         // The !isAnimationPlaying check keeps a re-entered state from sending a second show event.
         if (EventsClass.ApplyEventAtEnter && !isAnimationPlaying)
@@ -227,6 +229,8 @@ public class AnimationHandler : StateMachineBehaviour
                         break;
 
                     case ClassSounds.EnumSoundPlayOptions.PlayRandomSound:
+                        timerSoundLife = SoundsClass.SingleSoundLifeTime;
+                        PlayRandomSound();
                         break;
                 }
             }
@@ -308,9 +312,10 @@ public class AnimationHandler : StateMachineBehaviour
         {
             // Start shows, Mid and End hide; with both Mid and End on, only the first one reached
             // sends the hide.
-            if (stateInfo.normalizedTime > EventsClass.NormalTimeStart && !isAnimationPlaying)
+            if (stateInfo.normalizedTime > EventsClass.NormalTimeStart && !isAnimationPlaying && !isNormalTimeStartApplied)
             {
                 isAnimationPlaying = true;
+                isNormalTimeStartApplied = true;
                 if (objectHandlerScript)
                 {
                     objectHandlerScript.FncHideDestroyObjsAtAnimation(true);

@@ -126,8 +126,9 @@ public class BulletHandler : MonoBehaviour {
 
     private void FixedUpdate()
     {
-        // An impulse every physics step, so speed keeps growing until the next reset.
-        myRigidbody.AddForce(myTransform.forward * BulletSpeed, ForceMode.Impulse);
+        // Keeps the bullet at BulletSpeed along its forward, so each step stays within the forward
+        // ray.
+        myRigidbody.velocity = myTransform.forward * BulletSpeed;
     }
 
     void BulletReset()

@@ -85,9 +85,9 @@ public class ColorFollower : MonoBehaviour
 
 	private IEnumerator<float> ChangeColor()
 	{
-		// isEqualToTargetColor is never set, so this loop runs every frame for the object's
-		// lifetime.
-		while (!isEqualToTargetColor)
+		// isEqualToTargetColor is never set, so this loop runs every frame until this component
+		// is destroyed.
+		while (!isEqualToTargetColor && this)
 		{
 			// Waiting first means the first copy happens on the frame after Start.
 			yield return Timing.WaitForOneFrame;

@@ -176,8 +176,17 @@ public class DamageHandler : MonoBehaviour {
         if(DeathSounds.Length>0)
         {
             int rand = Random.Range(0, DeathSounds.Length);
-            myAudioSource.clip = DeathSounds[rand];
-            myAudioSource.Play();
+            if(RagdollDummy)
+            {
+                // This object is switched off by now, so the clip plays from its place on a source
+                // of its own.
+                AudioSource.PlayClipAtPoint(DeathSounds[rand], myTransform.position, myAudioSource.volume);
+            }
+            else
+            {
+                myAudioSource.clip = DeathSounds[rand];
+                myAudioSource.Play();
+            }
         }
 
         if(objectHitEffectScript)

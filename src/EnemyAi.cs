@@ -426,11 +426,13 @@ public class EnemyAi : MonoBehaviour {
 			if (mCharacterController) {
 				isGrounded = GroundChecking ();
 				if (!isGrounded) {					
-					// Falling speed grows by 90 times GravityMult per second while not grounded;
-					// fallvelocity is never reset in this class.
+					// Falling speed grows by 90 times GravityMult per second while not grounded,
+					// and starts again from rest after each landing.
 					fallvelocity -= 90.0f * GravityMult * Time.deltaTime;
 					moveDirection.y = fallvelocity;
 					Move (moveDirection * ForwardMoveSpeed * Time.deltaTime);
+				} else {
+					fallvelocity = 0;
 				}
 			}
 			// Flattening the target to the enemy's own height keeps the rotation upright.
@@ -587,7 +589,8 @@ public class EnemyAi : MonoBehaviour {
 				EnumEnemyState = EnemyStates.Alert;
 			}
 
-			if (CanCover) {
+			// Without cover points in the scene it acts as an enemy that cannot take cover.
+			if (CanCover && coverPositions.Length > 0) {
 				if (isInCover) {					
 					EnumEnemyType = EnemyTypes.Stationary;
 				} else {
@@ -632,7 +635,7 @@ public class EnemyAi : MonoBehaviour {
 	}
 
 	void LookForCoverPositions () {
-		// Throws if the scene has no objects tagged CoverPoint.
+		// Needs at least one object tagged CoverPoint, as PlayerInSightAction makes sure.
 		closestCoverPosition = coverPositions [0];
 		Vector3 vecMagClosest = coverPositions [0] - mTransform.position;
 		float vecSqrClosest = vecMagClosest.sqrMagnitude;

@@ -52,12 +52,12 @@ public class EnemyEyeSight : MonoBehaviour
                 // Any collider between the eye and the player blocks sight, because only the first
                 // hit counts.
                 if (hit.collider.CompareTag("Player")) {
-                    Debug.DrawRay(mTransform.position, hit.point, Color.red);
+                    Debug.DrawRay(mTransform.position, hit.point - mTransform.position, Color.red);
                     isPlayerInSight = true;
                     enemyAiScript.FncPlayerInSight();
                 }
                 else {
-                    Debug.DrawRay(mTransform.position, hit.point, Color.green);
+                    Debug.DrawRay(mTransform.position, hit.point - mTransform.position, Color.green);
                 }
             }
         }

@@ -131,9 +131,10 @@ public class ImgRainEffect : MonoBehaviour
 		timerNotRaining = Random.Range (RainStopTimeRange.x, RainStopTimeRange.y);
 
 		rImgRain.color = new Color(InitialColor.r,InitialColor.g,InitialColor.b,InitialColor.a);
-		// A zero-size UV rect samples a single point until rain scrolls it again.
-		rImgRain.uvRect = new Rect (new Vector2 (0f,0f), new Vector2 (0f, 0f));
+		// Back to the whole texture, which rain scrolls again from the start.
+		rImgRain.uvRect = new Rect (new Vector2 (0f,0f), new Vector2 (1f, 1f));
 		rImgRain.enabled = false;
+		if(mAudioSource){mAudioSource.Stop ();}
 	}
 
 	private void CustomTimer()

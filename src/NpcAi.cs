@@ -393,7 +393,7 @@ public class NpcAi : MonoBehaviour
 
         //travel to target pos
 
-        targetPosition = new Vector3(targetAiPathPoint.x, 0.0f, targetAiPathPoint.z);
+        targetPosition = targetAiPathPoint;
         MoveCharacter(targetPosition, WalkSpeed);
     }
 

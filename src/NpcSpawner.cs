@@ -122,10 +122,11 @@ public class NpcSpawner : MonoBehaviour
                 //Layer Checking
                 if (PoolObjects[i].IsLayerMaskOn)
                 {
-                    // Runs once per success: stepping k back on a wrong layer retries, so a mask
-                    // that no ground matches makes this loop forever, while a ray that hits
-                    // nothing ends it.
-                    for (int k = 0; k < 1; k++)
+                    // Runs once per success: stepping k back on a wrong layer retries, up to 100
+                    // tries, while a ray that hits nothing ends it. Without a spot on the mask the
+                    // first random point is kept.
+                    finalSelectedPosition = selectedRandomPos;
+                    for (int k = 0, tries = 0; k < 1 && tries < 100; k++, tries++)
                     {
                         Ray ray = new Ray(FncSelectRandomPos(), Vector3.down);
                         RaycastHit hit;
@@ -138,23 +139,21 @@ public class NpcSpawner : MonoBehaviour
 
                             if (b) {
                                 finalSelectedPosition = hit.point;
-                                // Only objects placed through the layer check join ListAnimalAi
-                                // and receive target changes.
-                                ListAnimalAi.Add(go.GetComponent<AnimalAi>());
                             }
                             else {
                                 k = k - 1; //Try to select position again
                             }
                         }
                     }
+                    // Only objects placed through the layer check join ListAnimalAi and receive
+                    // target changes.
+                    ListAnimalAi.Add(go.GetComponent<AnimalAi>());
                 }
                 else
                 {
                     finalSelectedPosition = FncSelectRandomPos();
                 }
 
-                // If the ray found nothing, the position kept from the previous object, or the
-                // origin, is reused.
                 go.transform.position = finalSelectedPosition;
                 goAnimalAi.FncSpawned(myTransform, finalSelectedPosition, SpawnRadius);
                 go.SetActive(true);

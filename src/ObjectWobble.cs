@@ -30,14 +30,16 @@ public class ObjectWobble : MonoBehaviour
     private void Awake()
     {
         mTransform = transform;
-        originalRotation = mTransform.rotation;
+        originalRotation = mTransform.localRotation;
     }
     
     void Start ()
     {
-        minimumX = HorizontalWobbleLimit.x;
+        // Each limit is how far it may turn to either side, e.g. (5, 5) keeps it within -5 to 5
+        // degrees.
+        minimumX = -HorizontalWobbleLimit.x;
         maximumX = HorizontalWobbleLimit.y;
-        minimumY = VerticalWobbleLimit.x;
+        minimumY = -VerticalWobbleLimit.x;
         maximumY = VerticalWobbleLimit.y;
     }
     
@@ -60,8 +62,8 @@ public class ObjectWobble : MonoBehaviour
 
 
 
-        rotationX = noisedeltaX;
-        rotationY = noisedeltaY;
+        rotationX = ClampAngle(noisedeltaX, minimumX, maximumX);
+        rotationY = ClampAngle(noisedeltaY, minimumY, maximumY);
     
         Quaternion xQuaternion = Quaternion.AngleAxis (rotationX, Vector3.up);
         Quaternion yQuaternion = Quaternion.AngleAxis (rotationY, Vector3.left);

@@ -181,8 +181,9 @@ public class ScManager : GenericSingleton<ScManager>
     void GetAllAudioSources()
     {
         AudioSource[] _gameAudioSources = FindObjectsOfType<AudioSource>();
-        // Sources are appended only when more exist than are already stored, and the whole array
-        // is added each time, so entries found earlier can appear twice.
+        // The list is rebuilt from the sources found now, so each is listed once and destroyed
+        // ones drop out.
+        allAudioSources.Clear();
         if (allAudioSources.Count < _gameAudioSources.Length)
         {
             for (int i = 0; i < _gameAudioSources.Length; i++)
@@ -347,6 +348,8 @@ public class ScManager : GenericSingleton<ScManager>
     {
         FncResetPlayer(levelHandlerScript);
         FncResetEnemies(levelHandlerScript);
+        // Each run of a level counts its own head shots.
+        EnemyHeadShot = 0;
         // Clearing the delay stops a pending mission-complete from firing after a manual reset.
         timerMissionCompleteDelay = 0;
     }

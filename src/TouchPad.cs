@@ -19,8 +19,8 @@ public class TouchPad : MonoBehaviour, IDragHandler {
 
     void Start()
     {
-        // The controller is looked up only in the gameplay scene; elsewhere cc stays null and
-        // Update fails on mobile.
+        // The controller is looked up only in the gameplay scene, the one scene Update drives it
+        // in.
         if(SceneManager.GetActiveScene().name == "S3_GamePlay")
         {
             cc = GenericSingleton<ScManager>.Instance.Player.GetComponent<vThirdPersonController>();
@@ -30,7 +30,7 @@ public class TouchPad : MonoBehaviour, IDragHandler {
 
     private void Update()
     {
-        if (SceneManager.GetActiveScene().name != "S1_MainMenu" && GenericSingleton<ScManager>.Instance.IsMobile)
+        if (SceneManager.GetActiveScene().name == "S3_GamePlay" && GenericSingleton<ScManager>.Instance.IsMobile)
         {
             Vector2 mouseDelta = Vector2.zero;
 

@@ -240,9 +240,8 @@ public class UiManager : GenericSingleton<UiManager> {
             PlayerPrefs.SetFloat("SdrVignetteVal", ClsUi.Sliders.Vignette.value);
             PlayerPrefs.SetFloat("SdrColorSatVal", ClsUi.Sliders.ColorSat.value);
 
-            // The toggle is shown on while the pref is saved as 0. The two disagree until settings
-            // are applied or reset.
-            ClsUi.Toggles.Rain.isOn = true;
+            // Rain starts off, on the toggle and in the pref alike.
+            ClsUi.Toggles.Rain.isOn = false;
             PlayerPrefs.SetInt("TglRain", 0);
         } else {
             // Later starts show the saved settings.

@@ -151,6 +151,8 @@ public class AiTests : WorldTest
             var sight = ai.transform.GetChild(0).gameObject.AddComponent<SphereCollider>();
             sight.isTrigger = true;
             sight.radius = 10;
+            // It could take cover, but the scene has no cover points, so it holds its ground.
+            ai.CanCover = true;
         });
         ai.FncPlayerInSight();
         Host.Step(Frame);
@@ -195,6 +197,34 @@ public class AiTests : WorldTest
         Assert.Equal(Vector3.zero, still.transform.position);
         Assert.NotEqual(Quaternion.identity, still.transform.rotation);
         Assert.True(Flat(wanderer.transform.position - new Vector3(20, 0, 0)) > 1);
+    }
+
+    [Fact]
+    public void Enemy_WithController_FallsOffTheGround_EachFallFromRest()
+    {
+        EnemyAi ai = null;
+        GameObject ground = null;
+        Host.Build(() =>
+        {
+            Controller();
+            Go("Player", new Vector3(0, 0, 100), null, "Player");
+            ai = Enemy(Vector3.zero, EnemyAi.EnemyTypes.Stationary, null, true);
+            ai.gameObject.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+            ground = Ground();
+        });
+        Mission();
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Run(0.5f);
+            Assert.Equal(0, ai.transform.position.y);
+            // First frame of a fall: 90 * (1/60) per second, moved at ForwardMoveSpeed 3 for 1/60 s.
+            ground.SetActive(false);
+            Host.Step(Frame);
+            Assert.Equal(-0.075f, ai.transform.position.y, 4);
+            Host.Run(0.5f);
+            ai.transform.position = Vector3.zero;
+            ground.SetActive(true);
+        }
     }
 
     [Fact]
@@ -369,6 +399,8 @@ public class AiTests : WorldTest
         {
             Go("Player", Vector3.zero, null, "Player");
             far = Go("Far", new Vector3(300, 0, 0));
+            // Ground outside its empty travel mask: its travel point stays where it is drawn.
+            Ground(9, -1);
             Go("Spawner", new Vector3(0, 0, 3)).AddComponent<NpcSpawner>();
             ai = Animal(pos);
             ai.gameObject.AddComponent<ObjectHandler>();
@@ -486,6 +518,35 @@ public class AiTests : WorldTest
         }
     }
 
+    [Fact]
+    public void NpcSpawner_LayerMaskOn_WithoutMaskedGroundKeepsTheFirstRandomPointAndListsTheCopies()
+    {
+        NpcSpawner offMask = null, overNothing = null;
+        Host.Build(() =>
+        {
+            Go("Player", new Vector3(0, 0, 500), null, "Player");
+            Ground(9);
+            offMask = Go("OffMask", new Vector3(0, 5, 0)).AddComponent<NpcSpawner>();
+            overNothing = Go("OverNothing", new Vector3(1000, 5, 0)).AddComponent<NpcSpawner>();
+            foreach (var spawner in new[] { offMask, overNothing })
+            {
+                spawner.SpawnRadius = 10;
+                spawner.SpawnLayerMask = 1 << 8;
+                spawner.PoolObjects = new[] { new NpcSpawner.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 2 } };
+            }
+        });
+        Host.Step(Frame);
+        foreach (var spawner in new[] { offMask, overNothing })
+        {
+            Assert.Equal(2, spawner.ListAnimalAi.Count);
+            foreach (var ai in spawner.ListAnimalAi)
+            {
+                Assert.Equal(5, ai.transform.position.y, 3);
+                Assert.True(Flat(ai.transform.position - spawner.transform.position) is > 0.01f and <= 10);
+            }
+        }
+    }
+
     [Theory]
     [InlineData(NpcSpawner.EnumGizmoShapes.WireCircle)]
     [InlineData(NpcSpawner.EnumGizmoShapes.WireSphere)]
@@ -535,7 +596,9 @@ public class AiTests : WorldTest
             pooler.UniversalSpawnPointsHolder = points;
             pooler.UniversalSpawnLayer = 1 << 8;
             pooler.PoolObjects = new[] { new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 4, HolderParent = holder },
-                new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 2, HolderParent = holder, SpawnLayer = 1 << 8 } };
+                new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 2, HolderParent = holder, SpawnLayer = 1 << 8 },
+                // No ground on this one's layer: its copy is given up, unplaced.
+                new AnimalPooler.ClassObjectPooling { ReferenceObject = Deer(), PoolAmount = 1, HolderParent = holder, SpawnLayer = 1 << 10 } };
         });
         Host.Step(Frame);
         void AtAPoint(AnimalAi ai)

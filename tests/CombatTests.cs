@@ -154,6 +154,10 @@ public class CombatTests : WorldTest
         Assert.False(dh.gameObject.activeSelf);
         GameObject copy = GameObject.FindGameObjectWithTag("Ragdoll");
         Assert.Equal(new Vector3(0, y, 0), copy.transform.position);
+        // The switched-off body's death sound still plays, from where it fell.
+        AudioSource death = Assert.Single(Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying);
+        Assert.Equal("Death", death.clip.name);
+        Assert.Equal(new Vector3(0, 5, 0), death.transform.position);
         Host.Run(2.9f);
         Assert.True(copy);
         Host.Run(0.2f);
@@ -193,6 +197,18 @@ public class CombatTests : WorldTest
         Assert.True(bullet.activeSelf);
         Host.Run(0.2f);
         Assert.False(bullet.activeSelf);
+
+        // A shot from 150 units away keeps its speed, so its forward ray still finds the player (out of
+        // the enemies' sight, and they hold fire).
+        sc.IsMissionStarted = false;
+        sc.Player.position = new Vector3(0, 0, -200);
+        bullet = PoolingManager.Instance.FncGetPooledObject(1);
+        bullet.transform.position = new Vector3(0, 1, -350);
+        bullet.transform.rotation = Quaternion.identity;
+        bullet.SetActive(true);
+        Host.Run(2f);
+        Assert.False(bullet.activeSelf);
+        Assert.Equal(80, player.CurrentHealth);
     }
 
     [Fact]

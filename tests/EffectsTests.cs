@@ -58,7 +58,7 @@ public class EffectsTests : WorldTest
         Host.Run(1.5f);
         Assert.False(source.isPlaying);
         Assert.False(image.enabled);
-        Assert.Equal(0f, image.uvRect.height);
+        Assert.True(image.uvRect == new Rect(0, 0, 1, 1));
     }
 
     [Fact]
@@ -151,6 +151,15 @@ public class EffectsTests : WorldTest
         Host.Step(0.02f);
         Assert.True(copy.color == target.color);
         Assert.True(label.color == new Color(1, 1, 1, 0.3f));
+
+        // Once the follower is destroyed, its image keeps its colour.
+        UnityEngine.Object.Destroy(copy.GetComponent<ColorFollower>());
+        Host.Step(0.02f);
+        Host.Step(0.02f);
+        target.color = Color.red;
+        Host.Step(0.02f);
+        Host.Step(0.02f);
+        Assert.True(copy.color == new Color(0, 0, 0, 0.3f));
     }
 
     [Fact]
@@ -195,11 +204,15 @@ public class EffectsTests : WorldTest
         {
             wiggle = new GameObject("Wiggle").AddComponent<ObjectWiggle>();
             wiggle.Speed = new Vector3(0, 2, 0);
+            // On a turned parent, it wobbles around its own local rotation.
+            Transform parent = new GameObject("Parent").transform;
+            parent.rotation = Quaternion.Euler(0, 90, 0);
             wobble = new GameObject("Wobble").AddComponent<ObjectWobble>();
-            wobble.transform.rotation = start;
+            wobble.transform.SetParent(parent, false);
+            wobble.transform.localRotation = start;
             wobble.Wobble = true;
         });
-        float max = 0, lowAfterMax = 1;
+        float max = 0, lowAfterMax = 1, widest = 0;
         for (int i = 0; i < 90; i++)
         {
             Host.Step(1f / 60f);
@@ -210,14 +223,16 @@ public class EffectsTests : WorldTest
                 lowAfterMax = Math.Min(lowAfterMax, y);
             }
             Assert.Equal(0f, wiggle.transform.position.x);
+            widest = Math.Max(widest, Quaternion.Angle(start, wobble.transform.localRotation));
         }
         Assert.InRange(max, 1f, 1.04f);
         Assert.InRange(lowAfterMax, -0.04f, 0.01f);
 
-        Assert.True(Quaternion.Angle(start, wobble.transform.rotation) > 0.5f);
+        // Within its limits, 5 degrees each way about both axes.
+        Assert.InRange(widest, 0.5f, 7.1f);
         wobble.Wobble = false;
         Host.Step(0.02f);
-        Assert.True(wobble.transform.rotation == start);
+        Assert.True(wobble.transform.localRotation == start);
     }
 
     [Fact]
@@ -285,7 +300,7 @@ public class EffectsTests : WorldTest
         });
         AnimationHandler handler = animator.AddBehaviour<AnimationHandler>();
         handler.SoundsClass = new AnimationHandler.ClassSounds { Sounds = new[] { step1, step2 }, SingleSoundLifeTime = 0.25f };
-        handler.EventsClass = new AnimationHandler.ClassEvents { ApplyNormalTimeStart = true, ApplyEventAtExit = true };
+        handler.EventsClass = new AnimationHandler.ClassEvents { ApplyNormalTimeStart = true, ApplyNormalTimeMid = true, ApplyEventAtExit = true };
         handler.AnimatorParametersClass = new[]
         {
             Params(Phase.StateEnter, new[] { "Busy" }, none, none),
@@ -308,9 +323,31 @@ public class EffectsTests : WorldTest
         Assert.True(part.activeSelf);
         Assert.Equal(0, animator.GetInteger("Done"));
 
+        // Past the mid point the part is hidden, and stays hidden.
+        EnableCount shown = part.AddComponent<EnableCount>();
+        Host.Run(0.5f);
+        Assert.False(part.activeSelf);
+        Assert.Equal(1, shown.Count);
+
         animator.CrossFade("Idle", 0.1f);
         Assert.False(part.activeSelf);
         Assert.Equal(3, animator.GetInteger("Done"));
+
+        // The random option plays a clip of its array at once, and others after.
+        handler.SoundsClass.SoundPlayOption = AnimationHandler.ClassSounds.EnumSoundPlayOptions.PlayRandomSound;
+        animator.Play("Swing");
+        Assert.True(source.isPlaying);
+        Assert.Contains(source.clip, new[] { step1, step2 });
+    }
+
+    class EnableCount : MonoBehaviour
+    {
+        public int Count;
+
+        void OnEnable()
+        {
+            Count++;
+        }
     }
 
     [Fact]

@@ -154,6 +154,15 @@ public class GameFlowTests : WorldTest
         Assert.Equal("S1_MainMenu", ActiveScene);
         Host.Run(0.1f);
         Assert.Equal("S2_SelectScene", ActiveScene);
+
+        // Shown with no scene given, it only hides: nothing loads and the screen stays uncovered.
+        panel = Ui.Panels.AdLoading;
+        panel.SetActive(true);
+        Host.Run(3.1f);
+        Assert.False(panel.activeSelf);
+        Host.Run(2f);
+        Assert.Equal("S2_SelectScene", ActiveScene);
+        Assert.False(SceneFader.Instance.ImgFader.enabled);
     }
 
     [Fact]
@@ -217,6 +226,7 @@ public class GameFlowTests : WorldTest
 
         Vector3 start = first.transform.position;
         first.transform.position += Vector3.up * 3;
+        sc.FncRegisterEnemyHeadShot();
         level.Enemy.GetChild(1).GetComponent<ObjectHandler>().FncDead();
         level.Enemy.GetChild(2).GetComponent<ObjectHandler>().FncDead();
         Assert.Equal("0", Ui.Texts.CurrentEnemies.text);
@@ -228,7 +238,9 @@ public class GameFlowTests : WorldTest
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(2, PlayerPrefs.GetInt("S3_GamePlayTotalLevelsUnlocked"));
 
-        // The pass resets the level: the dead target is back at its start pose, alive, with its parts and marker.
+        // The pass resets the level: the dead target is back at its start pose, alive, with its parts and marker,
+        // and the head shots count from none again.
+        Assert.Equal(0, sc.EnemyHeadShot);
         Assert.Equal(start, first.transform.position);
         Assert.True(first.IsAlive);
         Assert.False(first.GetComponent<DamageHandler>().IsDead);
@@ -392,6 +404,13 @@ public class GameFlowTests : WorldTest
         Assert.Equal(0.4f, music.volume);
         sdr.Vignette.value = 0.2f;
         Assert.Equal(0.2f, Ui.Images.Vignette.color.a);
+        // Each sound source is listed once: a new one as it appears, a destroyed one no longer.
+        int sources = ScManager.Instance.SfxAudioSources.Count;
+        AudioSource added = new GameObject("Added").AddComponent<AudioSource>();
+        Assert.Equal(sources + 1, ScManager.Instance.SfxAudioSources.Count);
+        Object.Destroy(added.gameObject);
+        Host.Step(0.02f);
+        Assert.Equal(sources, ScManager.Instance.SfxAudioSources.Count);
 
         Ui.Toggles.Rain.isOn = true;
         Click("Btn_ApplySettings");

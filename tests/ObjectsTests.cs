@@ -176,6 +176,17 @@ public class ObjectsTests : WorldTest
         Assert.Equal(-1f, player.MouseY, 4);
         Host.Step(0.02f);
         Assert.Equal(0f, player.MouseX);
+
+        // In the mission select scene there is no player to turn: the pad stays idle.
+        SceneManager.LoadScene("S2_SelectScene");
+        Host.Step(0.02f);
+        Host.Build(() => pad = new GameObject("TouchPad").AddComponent<TouchPad>());
+        var log = new System.IO.StringWriter();
+        var console = Console.Error;
+        Console.SetError(log);
+        try { Host.Step(0.02f); }
+        finally { Console.SetError(console); }
+        Assert.Equal("", log.ToString());
     }
 
     [Fact]
@@ -205,8 +216,8 @@ public class ObjectsTests : WorldTest
     public void TutorialButtonActsOnceItsEventHoldDelayAndTapsAreMet()
     {
         vThirdPersonController player = null;
-        DalraVex.ButtonHandler hold = null, taps = null;
-        GameObject hide = null, show = null, gone = null;
+        DalraVex.ButtonHandler hold = null, taps = null, quick = null;
+        GameObject hide = null, show = null, gone = null, held = null;
         Host.Build(() =>
         {
             player = Player();
@@ -224,8 +235,19 @@ public class ObjectsTests : WorldTest
             taps = new GameObject("Taps").AddComponent<DalraVex.ButtonHandler>();
             taps.EnumPointerHandler = DalraVex.ButtonHandler.PointerHandler.PointerClick;
             taps.MinBtnTapsRequired = 2;
+            held = new GameObject("Held");
+            quick = new GameObject("Quick").AddComponent<DalraVex.ButtonHandler>();
+            quick.TimeMinBtnHold = 0.3f;
+            quick.GosToHide = new[] { held };
         });
         Host.Step(0.02f);
+        // Let go before the hold time is up: the hint stays.
+        hold.OnPointerDown(Pointer);
+        Host.Run(0.1f);
+        hold.OnPointerUp(Pointer);
+        Host.Run(1f);
+        Assert.True(hide.activeSelf);
+
         hold.OnPointerDown(Pointer);
         Host.Run(0.6f);
         Assert.True(hide.activeSelf);
@@ -239,6 +261,13 @@ public class ObjectsTests : WorldTest
         Assert.True(player.isStrafing);
         taps.OnPointerClick(Pointer);
         Assert.False(player.isStrafing);
+
+        // With no action delay a pointer-down hint acts once the hold is done, not on the press.
+        quick.OnPointerDown(Pointer);
+        Assert.True(held.activeSelf);
+        Host.Run(0.4f);
+        Assert.False(held.activeSelf);
+        Assert.True(player.isStrafing);
     }
 
     [Fact]

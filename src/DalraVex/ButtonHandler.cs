@@ -21,6 +21,7 @@ namespace DalraVex
         [Tooltip("How much time this button is held down before this tutorial hint is considered complete.")]
         public float TimeMinBtnHold;
         private float timerBtnHold;
+        private bool isBtnHeld;
         [Tooltip("How much drag is required before this tutorial hint is considered complete.")]
         public float TimeMinDrag;
         private float timerDrag;
@@ -43,12 +44,13 @@ namespace DalraVex
 
         public void OnPointerDown(PointerEventData data)
         {
+            // The hold timer is armed on every press whatever event is chosen, before the action
+            // check; releasing early stops it without finishing.
+            timerBtnHold = TimeMinBtnHold;
+            isBtnHeld = true;
+
             if (EnumPointerHandler == PointerHandler.PointerDown)
                 GetReadyToPerformAction();
-
-            // The hold timer is armed on every press whatever event is chosen; releasing early
-            // clears it without finishing.
-            timerBtnHold = TimeMinBtnHold;
         }
 
         public void OnPointerUp(PointerEventData data)
@@ -56,7 +58,7 @@ namespace DalraVex
             if (EnumPointerHandler == PointerHandler.PointerUp)
                 GetReadyToPerformAction();
 
-            timerBtnHold = 0f;
+            isBtnHeld = false;
         }
 
         public void OnPointerEnter(PointerEventData data)
@@ -159,15 +161,18 @@ namespace DalraVex
                 }
             }
 
-            if (timerBtnHold > 0f)
+            if (isBtnHeld && timerBtnHold > 0f)
             {
                 timerBtnHold -= Time.deltaTime;
 
                 if (timerBtnHold <= 0f)
                 {
                     timerBtnHold = 0f;
-                    // A completed hold starts the action delay instead of acting right away.
+                    // A completed hold starts the action delay; a pointer-down hint, whose event
+                    // has passed, acts at once when there is no delay.
                     timerActionDelay = TimeActionDelay;
+                    if (EnumPointerHandler == PointerHandler.PointerDown)
+                        PerformAction();
                 }
             }
         }

@@ -1,7 +1,8 @@
 // Stand-in for Unity's AudioSource, AudioClip and AudioListener (no sound is made): a source keeps its
 // settings and whether it is playing or paused; PlayOneShot calls are kept in a list for the host. A playing
 // source stays playing until stopped (clips have no length here). A source with playOnAwake and a clip starts
-// playing whenever it becomes active and enabled; disabling it stops it.
+// playing whenever it becomes active and enabled; disabling it stops it. PlayClipAtPoint plays from a new
+// object that stays until its scene is unloaded.
 using System;
 using System.Collections.Generic;
 
@@ -106,6 +107,19 @@ namespace UnityEngine
             HostOneShot shot;
             shot.Clip = clip;
             HostOneShots.Add(shot);
+        }
+
+        /// <summary>As Unity's: plays clip from a new source at position. Clips have no length here, so
+        /// that source's object stays until its scene is unloaded.</summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+        {
+            GameObject go = new GameObject("One shot audio");
+            go.transform.position = position;
+            AudioSource source = go.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.spatialBlend = 1f;
+            source.volume = volume;
+            source.Play();
         }
 
         internal override void OnHostEnabledChanged()
