@@ -28,7 +28,7 @@ public class AnimalPooler : MonoBehaviour {
 	void SpawnPoolObjects () {
 		for (int i = 0; i < PoolObjects.Length; i++) {
 			for (int j = 0; j < PoolObjects [i].PoolAmount; j++) {
-				GameObject obj = Instantiate (PoolObjects [i].ReferenceObject) as GameObject;
+				GameObject obj = Instantiate (PoolObjects [i].ReferenceObject);
 
 				Transform spawnPoint = SelectRandomPoint ();
 				AnimalSpawnPoint asp = spawnPoint.GetComponent<AnimalSpawnPoint> ();

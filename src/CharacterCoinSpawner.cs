@@ -127,7 +127,7 @@ public class CharacterCoinSpawner : MonoBehaviour
         MissionLevel = randIndex + 1;
         // The coin floats 1 unit above localScale.y over the pivot. Parenting makes it the last
         // child.
-        GameObject missionCoin = (GameObject)Instantiate(Coins[randIndex], transform.position + new Vector3(0.0f, transform.localScale.y + 1.0f, 0.0f), Quaternion.identity);
+        GameObject missionCoin = Instantiate(Coins[randIndex], transform.position + new Vector3(0.0f, transform.localScale.y + 1.0f, 0.0f), Quaternion.identity);
         missionCoin.transform.SetParent(transform);
         name = "ChosenOne";
         gameObject.tag = "ChosenOne";

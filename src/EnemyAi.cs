@@ -406,7 +406,7 @@ public class EnemyAi : MonoBehaviour {
 
 			targetPosition = new Vector3 (targetAiPathPoint.x, 0, targetAiPathPoint.z);
 		} else {
-			Debug.Log ("Please assign route to this character: " + (gameObject.name).ToString ());
+			Debug.Log ("Please assign route to this character: " + gameObject.name);
 		}
 	}
 		

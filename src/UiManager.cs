@@ -91,7 +91,7 @@ public class UiManager : GenericSingleton<UiManager> {
     private void StartBody() {
         // Keeps the phone screen awake during play, since touch input may pause while the player
         // aims or waits.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Time.timeScale = 1;
         sceneName = SceneManager.GetActiveScene().name;
         SetIds();
