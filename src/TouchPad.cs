@@ -32,12 +32,8 @@ public class TouchPad : MonoBehaviour, IDragHandler {
     {
         if (SceneManager.GetActiveScene().name == "S3_GamePlay" && GenericSingleton<ScManager>.Instance.IsMobile)
         {
-            Vector2 mouseDelta = Vector2.zero;
-
-            mouseDelta = dragDelta;
-
-            cc.MouseX = mouseDelta.x * TouchSensMult;
-            cc.MouseY = mouseDelta.y * TouchSensMult;
+            cc.MouseX = dragDelta.x * TouchSensMult;
+            cc.MouseY = dragDelta.y * TouchSensMult;
 
             // Delta is used once and cleared, so the camera stops when the finger stops moving.
             dragDelta = new Vector2(0, 0);
