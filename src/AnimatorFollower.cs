@@ -55,18 +55,18 @@ public class AnimatorFollower : MonoBehaviour
     void UpdateDelayBody()
     {
         AnimatorStateInfo state = myAnimator.GetCurrentAnimatorStateInfo(0);
-        AnimatorStateInfo state2 = TargetAnimator.GetCurrentAnimatorStateInfo(0);
+        AnimatorStateInfo targetState = TargetAnimator.GetCurrentAnimatorStateInfo(0);
 
         // An animator already in the matching state is left alone, so its playback is not
         // restarted.
-        if (state.fullPathHash != state2.fullPathHash)
+        if (state.fullPathHash != targetState.fullPathHash)
         {
-            myAnimator.CrossFade(state2.fullPathHash, 0.3f);
+            myAnimator.CrossFade(targetState.fullPathHash, 0.3f);
         }
 
         // Re-arms the countdown so the next sync happens UpdateDelay seconds later.
         timerUpdateDelay = UpdateDelay;
-        print("UpdateDelay: " + state2.fullPathHash);
+        print("UpdateDelay: " + targetState.fullPathHash);
     }
 
     void CustomTimer()
