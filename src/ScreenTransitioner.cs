@@ -44,11 +44,11 @@ public class ScreenTransitioner : MonoBehaviour
 
     private void Update()
     {
-        if(isSceneStarting)
+        if(isSceneEnding)
         {
             EndScene();
         }
-        if(isSceneEnding)
+        if(isSceneStarting)
         {
             StartScene();
         }
@@ -82,8 +82,8 @@ public class ScreenTransitioner : MonoBehaviour
             ImgFader.color = Color.clear;
             ImgFader.enabled = false;
             ImgFader.gameObject.SetActive(false);
-            // Ends the cycle by clearing isSceneEnding; EndScene already cleared isSceneStarting.
-            isSceneEnding = false;
+            // Ends the cycle by clearing isSceneStarting; EndScene already cleared isSceneEnding.
+            isSceneStarting = false;
         }
     }
     private void EndScene()
@@ -106,8 +106,8 @@ public class ScreenTransitioner : MonoBehaviour
             }
 
             // Sets the clear-back phase flag; the screen swap happens in the delegate called next.
-            isSceneEnding = true;
-            isSceneStarting = false;
+            isSceneStarting = true;
+            isSceneEnding = false;
 
             // Invoked once, on the frame the overlay reaches full black; a null delegate throws.
             FncScreenTransitionDelegate();
@@ -117,6 +117,6 @@ public class ScreenTransitioner : MonoBehaviour
     public void FncStartScreenTransition(FncDelegate fncScreenTransitionDelegate, bool isTranisitionStarting)
     {
         FncScreenTransitionDelegate = fncScreenTransitionDelegate;
-        isSceneStarting = isTranisitionStarting;
+        isSceneEnding = isTranisitionStarting;
     }
 }
